@@ -1,6 +1,6 @@
 using System;
 
-namespace OXMLControl
+namespace OXMLControl.Excel
 {
     public class OXMLDefinesExcel
     {

@@ -2,9 +2,8 @@ using System;
 using System.Linq;
 using DocumentFormat.OpenXml.Packaging;
 using System.Xml;
-using OXMLDefinesExcel;
+using static OXMLControl.Excel.OXMLDefinesExcel;
 using System.IO;
-using OXMLTemplate;
 
 namespace OXMLControl.Excel
 {
