@@ -588,7 +588,7 @@ namespace OXMLControl.PPT
                         return false;
 
                     //指定した音声ファイルをスライドに埋め込む
-                    EmbeddedObjectPart sndPart = slidePart.AddEmbeddedObjectPart("Wav");
+                    EmbeddedObjectPart sndPart = slidePart.AddEmbeddedObjectPart("audio/wav");
                     string sndRid = slidePart.GetIdOfPart(sndPart);
 
                     Stream oStream = System.IO.File.Open(filename, FileMode.Open );

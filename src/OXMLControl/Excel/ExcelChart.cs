@@ -318,7 +318,7 @@ namespace OXMLControl.Excel
                         chart.Attributes["xmlns:c"].Value = @"http://schemas.openxmlformats.org/drawingml/2006/chart";
                         chart.Attributes.Append(drawingXml.CreateAttribute("xmlns:r"));
                         chart.Attributes["xmlns:r"].Value = @"http://schemas.openxmlformats.org/officeDocument/2006/relationships";
-                        chart.Attributes.Append(drawingXml.CreateAttribute("r:id"));
+                        chart.Attributes.Append(drawingXml.CreateAttribute("r:id", NameSpace.relationships));
                         chart.Attributes["r:id"].Value = info[i].rid;
                         graphicData.AppendChild(chart);
                         XmlNode clientData;

@@ -1049,6 +1049,7 @@ namespace OXMLControl.Excel {
                             mergeCellsNode = xmlDocFile.CreateElement("mergeCells", OXMLDefinesExcel.NameSpace.worksheet);
                             mergeCellsNode.Attributes.Append(xmlDocFile.CreateAttribute("count"));
                             mergeCellsNode.Attributes["count"].Value = (0).ToString();
+                            sheetDataNode.InsertAfter(mergeCellsNode, xmlDocFile.SelectSingleNode("//w:sheetData", nsmgr));
                         }
 
                         XmlNode mergeCellNode = xmlDocFile.CreateElement("mergeCell", OXMLDefinesExcel.NameSpace.worksheet);
