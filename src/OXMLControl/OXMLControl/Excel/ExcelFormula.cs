@@ -106,7 +106,7 @@ namespace OXMLControl.Excel
                         count++;
                     }
                 }
-                dif_average = System.Math.Abs(dif_sum / count);
+                dif_average = dif_sum / count;
                 // 偏差
                 for (int j = 0; j < data1.Length; j++)
                 {
@@ -166,11 +166,11 @@ namespace OXMLControl.Excel
                         data2_sum += ((data - data2_value_average) * (data - data2_value_average));
                     }
                 }
-                double vn = (data1.Length - 1)*(data1_sum / (data1.Length - 1)) +
-                    (data2.Length - 1) * (data2_sum / (data2.Length - 1));
-                df = data1.Length + data2.Length - 2;
+                double vn = (data1_length - 1)*(data1_sum / (data1_length - 1)) +
+                    (data2_length - 1) * (data2_sum / (data2_length - 1));
+                df = data1_length + data2_length - 2;
                 double vn_df = (vn / df);
-                double ve = System.Math.Sqrt(vn_df * ((1.0 / data1.Length) + (1.0 / data2.Length)));
+                double ve = System.Math.Sqrt(vn_df * ((1.0 / data1_length) + (1.0 / data2_length)));
                 t0 = System.Math.Abs(data1_value_average - data2_value_average) / ve;
             }
             return GetTDist(t0, df);
