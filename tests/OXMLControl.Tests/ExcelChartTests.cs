@@ -49,7 +49,7 @@ namespace OXMLControl.Tests
             Assert.False(chart.CreateBlankDrawingsPart("Nope", "rId1"));
             Assert.True(chart.CreateBlankDrawingsPart("Sheet1", "rId1"));
             string rid = Files.Values(Files.Part(path, "/xl/worksheets/sheet1.xml"), "//w:drawing/@r:id");
-            string drawing = Files.Target(path, "/xl/worksheets/sheet1.xml", rid).Split(' ')[0];
+            string drawing = Files.Target(path, "/xl/worksheets/sheet1.xml", rid);
             Assert.NotNull(Files.Part(path, drawing).SelectSingleNode("/xdr:wsDr", Files.Ns));
             Assert.Throws<Exception>(() => chart.CreateBlankDrawingsPart("Sheet1", "rId2"));
         }
@@ -76,14 +76,14 @@ namespace OXMLControl.Tests
             string[] rids = Files.Values(frames, "//xdr:graphicFrame//c:chart/@r:id").Split(',');
             Assert.Equal(2, rids.Length);
 
-            XmlDocument bar = Files.Part(path, Files.Target(path, drawing, rids[0]).Split(' ')[0]);
+            XmlDocument bar = Files.Part(path, Files.Target(path, drawing, rids[0]));
             Assert.Equal("Bar", Files.Values(bar, "//c:title//a:t"));
             Assert.Equal("Apple,Pear", Files.Values(bar, "//c:barChart/c:ser/c:tx//c:v"));
             Assert.Equal("0,2", Files.Values(bar, "//c:barChart/c:ser/c:idx/@val"));
             Assert.Equal("Jan,Feb", Files.Values(bar, "//c:ser[1]/c:cat//c:v"));
             Assert.Equal("Sheet1!$B$4:$C$4,5,", Files.Values(bar, "//c:ser[2]/c:val//c:f|//c:ser[2]/c:val//c:v"));
 
-            XmlDocument lines = Files.Part(path, Files.Target(path, drawing, rids[1]).Split(' ')[0]);
+            XmlDocument lines = Files.Part(path, Files.Target(path, drawing, rids[1]));
             Assert.Equal("Line", Files.Values(lines, "//c:title//a:t"));
             Assert.Equal("10,20", Files.Values(lines, "//c:lineChart/c:ser[1]/c:val//c:v"));
             Assert.Equal("30,5", Files.Values(lines, "//c:valAx/c:scaling/c:max/@val|//c:valAx/c:scaling/c:min/@val"));
@@ -96,8 +96,8 @@ namespace OXMLControl.Tests
             ExcelChart chart = NewChart();
             string path = chart.GetFileName(0);
             Assert.True(chart.CreateBlankChartPartTest("Sheet1", "rId1"));
-            string drawing = Files.Target(path, "/xl/worksheets/sheet1.xml", "rId1").Split(' ')[0];
-            XmlDocument sample = Files.Part(path, Files.Target(path, drawing, "rId1").Split(' ')[0]);
+            string drawing = Files.Target(path, "/xl/worksheets/sheet1.xml", "rId1");
+            XmlDocument sample = Files.Part(path, Files.Target(path, drawing, "rId1"));
             Assert.Equal("10,50,100", Files.Values(sample, "//c:barChart/c:ser/c:val//c:v"));
         }
     }

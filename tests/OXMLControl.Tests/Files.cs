@@ -45,8 +45,16 @@ namespace OXMLControl.Tests
             }
         }
 
+        public static string ContentType(string path, string partUri)
+        {
+            using (Package package = Package.Open(path, FileMode.Open, FileAccess.Read))
+            {
+                return package.GetPart(new Uri(partUri, UriKind.Relative)).ContentType;
+            }
+        }
+
         /// <summary>
-        /// The part that a part's relationship (by id, or by the last word of its type) points at: its name and content type.
+        /// The name of the part that a part's relationship (by id, or by the last word of its type) points at.
         /// </summary>
         public static string Target(string path, string partUri, string idOrType)
         {
@@ -57,8 +65,7 @@ namespace OXMLControl.Tests
                 {
                     if (relationship.Id == idOrType || relationship.RelationshipType.EndsWith("/" + idOrType))
                     {
-                        Uri target = PackUriHelper.ResolvePartUri(source, relationship.TargetUri);
-                        return target + " " + package.GetPart(target).ContentType;
+                        return PackUriHelper.ResolvePartUri(source, relationship.TargetUri).ToString();
                     }
                 }
                 return null;

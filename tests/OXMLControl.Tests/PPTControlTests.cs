@@ -53,7 +53,7 @@ namespace OXMLControl.Tests
                 ppt.OpenPackage();
                 Assert.Equal(new string[] { "new one\r\n", "new two\r\n" }, ppt.GetSlideNoteList().ToArray());
             }
-            XmlDocument added = Files.Part(path, Files.Target(path, "/ppt/slides/slide2.xml", "notesSlide").Split(' ')[0]);
+            XmlDocument added = Files.Part(path, Files.Target(path, "/ppt/slides/slide2.xml", "notesSlide"));
             Assert.Equal("2", Files.Values(added, "//a:fld[@type='slidenum']/a:t"));
         }
 
@@ -72,9 +72,13 @@ namespace OXMLControl.Tests
             XmlNode pic = slide.SelectSingleNode("/p:sld/p:cSld/p:spTree/p:pic", Files.Ns);
             Assert.Equal("100," + Path.GetFileName(wav), Files.Values(pic, "p:nvPicPr/p:cNvPr/@id|p:nvPicPr/p:cNvPr/@name"));
             string sound = Files.Values(pic, "p:nvPicPr/p:nvPr/a:wavAudioFile/@r:embed");
-            Assert.EndsWith(".wav audio/wav", Files.Target(path, "/ppt/slides/slide1.xml", sound));
+            string soundPart = Files.Target(path, "/ppt/slides/slide1.xml", sound);
+            Assert.EndsWith(".wav", soundPart);
+            Assert.Equal("audio/wav", Files.ContentType(path, soundPart));
             string icon = Files.Values(pic, "p:blipFill/a:blip/@r:embed");
-            Assert.EndsWith(".png image/png", Files.Target(path, "/ppt/slides/slide1.xml", icon));
+            string iconPart = Files.Target(path, "/ppt/slides/slide1.xml", icon);
+            Assert.EndsWith(".png", iconPart);
+            Assert.Equal("image/png", Files.ContentType(path, iconPart));
             Assert.Equal("100", Files.Values(slide, "/p:sld/p:timing//p:spTgt/@spid"));
         }
 
