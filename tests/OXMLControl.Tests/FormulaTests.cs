@@ -12,6 +12,11 @@ namespace OXMLControl.Tests
             Assert.Equal(3, ExcelFormula.CountF(data));
             Assert.Equal(9, ExcelFormula.SumF(data));
             Assert.Equal(3.0, ExcelFormula.AverageF(data));
+            // decimals count and add up; text is no number
+            string[] mixed = { "1.5", "abc", "2.5" };
+            Assert.Equal(2, ExcelFormula.CountF(mixed));
+            Assert.Equal(4.0, ExcelFormula.SumF(mixed));
+            Assert.Equal(2.0, ExcelFormula.AverageF(mixed));
         }
 
         [Fact]
@@ -25,6 +30,10 @@ namespace OXMLControl.Tests
             string[] first = { "10", "12", "", "14", "11", "13" };
             string[] second = { "15", "17", "14", "18", "16", "19" };
             Assert.Equal(0.0021380646, ExcelFormula.TTest(first, second, 2, 2), 9);
+            string[] low = { "1.5", "2.5", "3.1", "4.0" };
+            string[] high = { "2.0", "3.5", "4.2", "4.4" };
+            Assert.Equal(0.0235574864, ExcelFormula.TTest(low, high, 2, 1), 9);
+            Assert.Equal(0.3593620069, ExcelFormula.TTest(low, high, 2, 2), 9);
         }
 
         [Fact]

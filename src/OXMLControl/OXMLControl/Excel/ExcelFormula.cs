@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 namespace OXMLControl.Excel
 {
     /// <summary>
@@ -16,7 +17,8 @@ namespace OXMLControl.Excel
             int count = 0;
             for (int i = 0; i < data.Length; i++)
             {
-                if (data[i] != null && data[i] != "")
+                double out_val;
+                if (double.TryParse(data[i], NumberStyles.Float, CultureInfo.InvariantCulture, out out_val))
                 {
                     count++;
                 }
@@ -29,15 +31,15 @@ namespace OXMLControl.Excel
         /// </summary>
         /// <param name="data">データ一覧</param>
         /// <returns>数</returns>
-        public static int SumF(string[] data)
+        public static double SumF(string[] data)
         {
-            int sum = 0;
+            double sum = 0;
             for (int i = 0; i < data.Length; i++)
             {
                 if (data[i] != null || data[i] != "")
                 {
-                    int out_val;
-                    if (int.TryParse(data[i], out out_val))
+                    double out_val;
+                    if (double.TryParse(data[i], NumberStyles.Float, CultureInfo.InvariantCulture, out out_val))
                     {
                         sum += out_val;
                     }
@@ -53,7 +55,7 @@ namespace OXMLControl.Excel
         /// <returns>数</returns>
         public static double AverageF(string[] data)
         {
-            int sum = ExcelFormula.SumF(data);
+            double sum = ExcelFormula.SumF(data);
             int count = ExcelFormula.CountF(data);
             double average = (double)sum / (double)count;
             return average;
@@ -100,8 +102,8 @@ namespace OXMLControl.Excel
                     if (data1[i] != null && data1[i] != "" &&
                         data2[i] != null && data2[i] != "")
                     {
-                        Int32 i1 = System.Convert.ToInt32(data1[i]);
-                        Int32 i2 = System.Convert.ToInt32(data2[i]);
+                        double i1 = System.Convert.ToDouble(data1[i], CultureInfo.InvariantCulture);
+                        double i2 = System.Convert.ToDouble(data2[i], CultureInfo.InvariantCulture);
                         dif_sum += i1 - i2;
                         count++;
                     }
@@ -113,8 +115,8 @@ namespace OXMLControl.Excel
                     if (data1[j] != null && data1[j] != "" &&
                         data2[j] != null && data2[j] != "")
                     {
-                        Int32 i1 = System.Convert.ToInt32(data1[j]);
-                        Int32 i2 = System.Convert.ToInt32(data2[j]);
+                        double i1 = System.Convert.ToDouble(data1[j], CultureInfo.InvariantCulture);
+                        double i2 = System.Convert.ToDouble(data2[j], CultureInfo.InvariantCulture);
                         dif_square += (i1 - i2 - dif_average) * (i1 - i2 - dif_average);
                     }
                 }
@@ -136,7 +138,7 @@ namespace OXMLControl.Excel
                 {
                     if (data1[i] != null && data1[i] != "")
                     {
-                        Int32 data = System.Convert.ToInt32(data1[i]);
+                        double data = System.Convert.ToDouble(data1[i], CultureInfo.InvariantCulture);
                         data1_value_sum += data;
                     }
                 }
@@ -145,7 +147,7 @@ namespace OXMLControl.Excel
                 {
                     if (data2[i] != null && data2[i] != "")
                     {
-                        Int32 data = System.Convert.ToInt32(data2[i]);
+                        double data = System.Convert.ToDouble(data2[i], CultureInfo.InvariantCulture);
                         data2_value_sum += data;
                     }
                 }
@@ -154,7 +156,7 @@ namespace OXMLControl.Excel
                 {
                     if (data1[i] != null && data1[i] != "")
                     {
-                        Int32 data = System.Convert.ToInt32(data1[i]);
+                        double data = System.Convert.ToDouble(data1[i], CultureInfo.InvariantCulture);
                         data1_sum += (data - data1_value_average) * (data - data1_value_average);
                     }
                 }
@@ -162,7 +164,7 @@ namespace OXMLControl.Excel
                 {
                     if (data2[i] != null && data2[i] != "")
                     {
-                        Int32 data = System.Convert.ToInt32(data2[i]);
+                        double data = System.Convert.ToDouble(data2[i], CultureInfo.InvariantCulture);
                         data2_sum += ((data - data2_value_average) * (data - data2_value_average));
                     }
                 }
