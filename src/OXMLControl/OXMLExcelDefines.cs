@@ -43,7 +43,7 @@ namespace OXMLControl.Excel
         public sealed class ST_BorderStyle
         {
             // Source: http://msdn.microsoft.com/en-us/library/documentformat.openxml.spreadsheet.borderstylevalues.aspx
-            public static readonly string dastDot = "dastDot";
+            public static readonly string dastDot = "dashDot";
             public static readonly string dashDotDot = "dashDotDot";
             public static readonly string dashed = "dashed";
             public static readonly string dotted = "dotted";
@@ -371,7 +371,7 @@ namespace OXMLControl.Excel
                 "BD7233",
                 "C27535",
                 "C67736",
-                "3C8DA3",
+                "CB7A38",
                 "D07E3A",
                 "D4803B",
                 "D8833C",

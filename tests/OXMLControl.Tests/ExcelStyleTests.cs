@@ -45,6 +45,7 @@ namespace OXMLControl.Tests
             border.left = OXMLDefinesExcel.ST_BorderStyle.thin;
             border.leftColorStyle = OXMLDefinesExcel.CT_Color.indexed;
             border.leftColorValue = "64";
+            border.right = OXMLDefinesExcel.ST_BorderStyle.dastDot;
             border.bottom = OXMLDefinesExcel.ST_BorderStyle.thick;
             Assert.Equal(1, style.AddBorderToStylePart(border));
             Assert.Equal(2, style.AddFillToStylePart(Fill("solid", "FFFF0000")));
@@ -61,7 +62,7 @@ namespace OXMLControl.Tests
             // b, i, color and u as set, beside charset, family, name, scheme and sz
             Assert.Equal(9, styles.SelectNodes("//w:font[2]/*", Files.Ns).Count);
             Assert.Equal("2,1,Arial,14,single", Files.Values(styles, "//w:fonts/@count|//w:font[2]/w:color/@theme|//w:font[2]/w:name/@val|//w:font[2]/w:sz/@val|//w:font[2]/w:u/@val"));
-            Assert.Equal("2,1,thin,64,thick", Files.Values(styles, "//w:borders/@count|//w:border[2]/@diagonalUp|//w:border[2]/w:left/@style|//w:border[2]/w:left/w:color/@indexed|//w:border[2]/w:bottom/@style"));
+            Assert.Equal("2,1,thin,64,dashDot,thick", Files.Values(styles, "//w:borders/@count|//w:border[2]/@diagonalUp|//w:border[2]/w:left/@style|//w:border[2]/w:left/w:color/@indexed|//w:border[2]/w:right/@style|//w:border[2]/w:bottom/@style"));
             Assert.Equal("4,FFFF0000,FF00FF00", Files.Values(styles, "//w:fills/@count|//w:fill[3]/w:patternFill/w:fgColor/@rgb|//w:fill[4]/w:patternFill/w:bgColor/@rgb"));
             Assert.Equal("2,1,1,center,1", Files.Values(styles, "//w:cellXfs/@count|//w:cellXfs/w:xf[2]/@fontId|//w:cellXfs/w:xf[2]/@applyFont|//w:cellXfs/w:xf[2]/w:alignment/@horizontal|//w:cellXfs/w:xf[2]/w:protection/@locked"));
         }

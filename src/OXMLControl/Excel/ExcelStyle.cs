@@ -380,6 +380,9 @@ namespace OXMLControl.Excel
                             "fonts", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
                         fonts_element.Attributes.Append(hiddenDoc.CreateAttribute("count"));
                         fonts_element.Attributes["count"].Value = "0";
+                        //スキーマの順に、前に来る要素の後ろ(なければ先頭)に入れます
+                        hiddenDoc.DocumentElement.InsertAfter(fonts_element,
+                            hiddenDoc.SelectSingleNode("//w:numFmts", nsmgrWorkBook));
                     }
 
                     //1つの<font[ ]></font>要素を作ります
@@ -492,7 +495,7 @@ namespace OXMLControl.Excel
                     System.Xml.XmlNode sz_element = hiddenDoc.CreateElement(
                             "sz", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
                     sz_element.Attributes.Append(hiddenDoc.CreateAttribute("val"));
-                    sz_element.Attributes["val"].Value = style.sz.ToString();
+                    sz_element.Attributes["val"].Value = style.sz.ToString(System.Globalization.CultureInfo.InvariantCulture);
                     font_element.AppendChild(sz_element);
                     
                     //<u val="" /> -- font属性に対するu(underline(下線))があるかを調べる
@@ -536,7 +539,6 @@ namespace OXMLControl.Excel
                     {
                         //fontsにcount属性がないならば作る
                         int count = fonts_element.ChildNodes.Count;
-                        count++;
                         fonts_element.Attributes.Append(hiddenDoc.CreateAttribute("count"));
                         fonts_element.Attributes["count"].Value = count.ToString();
 
@@ -597,6 +599,9 @@ namespace OXMLControl.Excel
                             "borders", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
                         borders_element.Attributes.Append(hiddenDoc.CreateAttribute("count"));
                         borders_element.Attributes["count"].Value = "0";
+                        //スキーマの順に、前に来る要素の後ろ(なければ先頭)に入れます
+                        hiddenDoc.DocumentElement.InsertAfter(borders_element,
+                            hiddenDoc.SelectSingleNode("(//w:numFmts|//w:fonts|//w:fills)[last()]", nsmgrWorkBook));
                     }
 
                     //1つの<border[ ]></border>要素を作ります
@@ -786,7 +791,6 @@ namespace OXMLControl.Excel
                     {
                         //bordersにcount属性がないならば作る
                         int count = borders_element.ChildNodes.Count;
-                        count++;
                         borders_element.Attributes.Append(hiddenDoc.CreateAttribute("count"));
                         borders_element.Attributes["count"].Value = count.ToString();
                         //次回登録するIDであるならば新規で作成する
@@ -856,6 +860,9 @@ namespace OXMLControl.Excel
                             "cellXfs", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
                         xfs_element.Attributes.Append(hiddenDoc.CreateAttribute("count"));
                         xfs_element.Attributes["count"].Value = "0";
+                        //スキーマの順に、前に来る要素の後ろ(なければ先頭)に入れます
+                        hiddenDoc.DocumentElement.InsertAfter(xfs_element,
+                            hiddenDoc.SelectSingleNode("(//w:numFmts|//w:fonts|//w:fills|//w:borders|//w:cellStyleXfs)[last()]", nsmgrWorkBook));
                     }
 
                     //1つの<xf></xf>要素を作ります
@@ -981,7 +988,6 @@ namespace OXMLControl.Excel
                     {
                         //cellXfsにcount属性がないならば作る
                         int count = xfs_element.ChildNodes.Count;
-                        count++;
                         xfs_element.Attributes.Append(hiddenDoc.CreateAttribute("count"));
                         xfs_element.Attributes["count"].Value = count.ToString();
                         //次回登録するIDであるならば新規で作成する
@@ -1061,6 +1067,9 @@ namespace OXMLControl.Excel
                             "fills", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
                         fills_element.Attributes.Append(hiddenDoc.CreateAttribute("count"));
                         fills_element.Attributes["count"].Value = "0";
+                        //スキーマの順に、前に来る要素の後ろ(なければ先頭)に入れます
+                        hiddenDoc.DocumentElement.InsertAfter(fills_element,
+                            hiddenDoc.SelectSingleNode("(//w:numFmts|//w:fonts)[last()]", nsmgrWorkBook));
                     }
 
                     //1つの<fill[ ]></fill>要素を作ります
@@ -1140,7 +1149,6 @@ namespace OXMLControl.Excel
                     {
                         //fillsにcount属性がないならば作る
                         int count = fills_element.ChildNodes.Count;
-                        count++;
                         fills_element.Attributes.Append(hiddenDoc.CreateAttribute("count"));
                         fills_element.Attributes["count"].Value = count.ToString();
                         //次回登録するIDであるならば新規で作成する
