@@ -2,7 +2,9 @@ using System;
 using System.Collections;
 using System.IO;
 using System.IO.Packaging;
+using System.Linq;
 using System.Xml;
+using DocumentFormat.OpenXml.Packaging;
 using OXMLControl.Excel;
 using Xunit;
 
@@ -52,6 +54,27 @@ namespace OXMLControl.Tests
                 ArrayList all = book.GetCellListExcel("");
                 Assert.Equal(new object[] { new DictionaryEntry("A1", "name"), new DictionaryEntry("B2", "other") }, all.ToArray());
                 Assert.Single(book.GetCellListExcel("Second"));
+            }
+        }
+
+        class SheetParts : ExcelControl
+        {
+            public SheetParts(string fileName) : base(fileName) { }
+            public WorksheetPart Part(string sheetName) { return GetWorkSheetPart(sheetName); }
+        }
+
+        [Fact]
+        public void AWorksheetPartIsUsableWhileThePackageIsOpen()
+        {
+            SheetParts book = new SheetParts(NewBook().GetFileName(0));
+            Assert.Null(book.Part("Sheet1"));
+            using (book)
+            {
+                Assert.True(book.OpenPackage());
+                Assert.Null(book.Part("Nope"));
+                XmlDocument sheet = new XmlDocument();
+                sheet.Load(book.Part("Sheet1").GetStream());
+                Assert.Equal("worksheet", sheet.DocumentElement.LocalName);
             }
         }
 
@@ -112,6 +135,29 @@ namespace OXMLControl.Tests
             Assert.Equal("20,1", Files.Values(sheet, "//w:row[@r='4']/@ht|//w:row[@r='4']/@customHeight"));
             XmlDocument strings = Files.Part(book.GetFileName(0), "/xl/sharedStrings.xml");
             Assert.Equal("2,2,name,next", Files.Values(strings, "/w:sst/@count|/w:sst/@uniqueCount|//w:t"));
+            // an existing row stays where it is, and a new row goes before the rows below it
+            Assert.True(book.SetValueToCellRange("Sheet1", "E3", new ExcelCell[,] { { Cell(1, "5") } }));
+            Assert.True(book.SetValueToCellRange("Sheet1", "A1", new ExcelCell[,] { { Cell(1, "1") } }));
+            Assert.Equal("1,3,4", Files.Values(Sheet(book), "//w:row/@r"));
+        }
+
+        [Fact]
+        public void WritesCellsIntoAWorkbookWithoutStrings()
+        {
+            ExcelControl book = NewBook();
+            using (Package package = Package.Open(book.GetFileName(0)))
+            {
+                PackagePart workbook = package.GetPart(new Uri("/xl/workbook.xml", UriKind.Relative));
+                workbook.DeleteRelationship(workbook.GetRelationshipsByType(Files.Ns.LookupNamespace("r") + "/sharedStrings").First().Id);
+                package.DeletePart(new Uri("/xl/sharedStrings.xml", UriKind.Relative));
+            }
+            Assert.True(book.SetValueToCellRange("Sheet1", "A1", new ExcelCell[,] { { Cell(0, "name"), Cell(1, "2") } }));
+            Assert.True(book.OverwriteValueToCellRange("Sheet1", "A2", new ExcelCell[,] { { Cell(0, "next") } }));
+            using (book)
+            {
+                book.OpenPackage();
+                Assert.Equal(new object[] { new DictionaryEntry("A1", "name"), new DictionaryEntry("A2", "next") }, book.GetCellListExcel("Sheet1").ToArray());
+            }
         }
 
         [Fact]
@@ -120,6 +166,7 @@ namespace OXMLControl.Tests
             ExcelControl book = NewBook();
             book.SetValueToCellRange("Sheet1", "A1", new ExcelCell[,] { { Cell(1, "1"), Cell(1, "2") } });
             book.SetValueToCellRange("Sheet1", "C3", new ExcelCell[,] { { Cell(1, "3") } });
+            book.SetValueToCellRange("Sheet1", "A2", new ExcelCell[,] { { Cell(0, "text") } });
             ExcelCell[,] cells = {
                 { new ExcelCell(), Cell(1, "7"), Cell(0, "new") },
                 { Cell(1, "8"), new ExcelCell(), new ExcelCell() },
@@ -129,8 +176,10 @@ namespace OXMLControl.Tests
             XmlDocument sheet = Sheet(book);
             Assert.Equal("1,2,3", Files.Values(sheet, "//w:row/@r"));
             Assert.Equal("A1,B1,C1", Files.Values(sheet, "//w:row[@r='1']/w:c/@r"));
-            Assert.Equal("1,7,0", Files.Values(sheet, "//w:row[@r='1']/w:c/w:v"));
+            Assert.Equal("1,7,1", Files.Values(sheet, "//w:row[@r='1']/w:c/w:v"));
             Assert.Equal("A3,C3", Files.Values(sheet, "//w:row[@r='3']/w:c/@r"));
+            // a text cell that becomes a number loses its string type
+            Assert.Equal("8", Files.Values(sheet, "//w:c[@r='A2']/@t|//w:c[@r='A2']/w:v"));
             Assert.Equal("30", Files.Values(sheet, "//w:row[@r='3']/@ht"));
         }
 

@@ -58,23 +58,6 @@ namespace OXMLControl.Excel
         {
         }
 
-        private static string XPathLiteral(string value)
-        {
-            if (value == null)
-            {
-                return "''";
-            }
-            if (!value.Contains("'"))
-            {
-                return "'" + value + "'";
-            }
-            if (!value.Contains("\""))
-            {
-                return "\"" + value + "\"";
-            }
-            return "concat('" + value.Replace("'", "',\"'\",'") + "')";
-        }
-
         public bool CreateBlankDrawingsPart(string sheetName, string rid)
         {
             using (SpreadsheetDocument sheetDoc = SpreadsheetDocument.Open(myFileName, true))
@@ -327,7 +310,12 @@ namespace OXMLControl.Excel
 
                         ChartPart chartPart;
                         chartPart = drawingPart.AddNewPart<ChartPart>(info[i].rid);
-                        this.CreateChart(chartPart, chartInfo[i]);
+                        if (!this.CreateChart(chartPart, chartInfo[i]))
+                        {
+                            // 作れなかったグラフのパートは残さない
+                            drawingPart.DeletePart(chartPart);
+                            return false;
+                        }
                     }
                 }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Collections;
@@ -33,6 +34,23 @@ namespace OXMLControl.Excel {
             System.IO.StreamWriter log = new System.IO.StreamWriter( filename, true, System.Text.Encoding.Default );
             log.Write( str );
             log.Close();
+        }
+
+        protected static string XPathLiteral(string value)
+        {
+            if (value == null)
+            {
+                return "''";
+            }
+            if (!value.Contains("'"))
+            {
+                return "'" + value + "'";
+            }
+            if (!value.Contains("\""))
+            {
+                return "\"" + value + "\"";
+            }
+            return "concat('" + value.Replace("'", "',\"'\",'") + "')";
         }
 
         public bool CreateBlankXlsxFile () {
@@ -182,7 +200,7 @@ namespace OXMLControl.Excel {
                 nsmgr.AddNamespace ("w", OXMLDefinesExcel.NameSpace.worksheet);
                 nsmgr.AddNamespace ("r", OXMLDefinesExcel.NameSpace.relationships);
 
-                string xpath = string.Format ("//d:sheet[@name='{0}']", oldSheetName);
+                string xpath = string.Format ("//d:sheet[@name={0}]", XPathLiteral (oldSheetName));
                 XmlNode sheetNode = xmlDocWorkbook.SelectSingleNode (xpath, nsmgr);
                 if (sheetNode == null) {
                     return false;
@@ -211,7 +229,9 @@ namespace OXMLControl.Excel {
 
             try {
                 // ﾜｰｸｼｰﾄ取得
-                using (SpreadsheetDocument doc = SpreadsheetDocument.Open (myFileName, true)) {
+                // 返すﾊﾟｰﾄはOpenPackageで開いたﾊﾟｯｹｰｼﾞの上にあり、ClosePackageまで使える
+                if (myPackage != null) {
+                    SpreadsheetDocument doc = SpreadsheetDocument.Open (myPackage);
                     // WorkbookPart取得
                     WorkbookPart workbookPart = doc.WorkbookPart;
 
@@ -222,7 +242,7 @@ namespace OXMLControl.Excel {
                     nsmgr.AddNamespace ("d", xmlDocWorkbook.DocumentElement.NamespaceURI);
                     nsmgr.AddNamespace ("w", OXMLDefinesExcel.NameSpace.worksheet);
                     //このｾﾙが含まれるsheetを探す
-                    string xpath = string.Format ("//d:sheet[@name='{0}']", sheetName);
+                    string xpath = string.Format ("//d:sheet[@name={0}]", XPathLiteral (sheetName));
                     XmlNode sheetNode = xmlDocWorkbook.SelectSingleNode (xpath, nsmgr);
                     if (sheetNode != null) {
                         //sheetのIDを探す
@@ -388,7 +408,14 @@ namespace OXMLControl.Excel {
                 //文字列一覧sharedStrings.xmlを取得した
                 SharedStringTablePart sharedStringPart = workbookPart.SharedStringTablePart;
                 XmlDocument xmlSharedString = new XmlDocument ();
-                xmlSharedString.Load (sharedStringPart.GetStream ());
+                if (sharedStringPart == null) {
+                    // 文字列のないブックにはsharedStrings.xmlがないので作る
+                    sharedStringPart = workbookPart.AddNewPart<SharedStringTablePart> ();
+                    xmlSharedString.LoadXml ("<sst xmlns=\"" + OXMLDefinesExcel.NameSpace.worksheet + "\"/>");
+                }
+                else {
+                    xmlSharedString.Load (sharedStringPart.GetStream ());
+                }
                 XmlNamespaceManager nsmgr = new XmlNamespaceManager (xmlSharedString.NameTable);
                 nsmgr.AddNamespace ("d", xmlSharedString.DocumentElement.NamespaceURI);
                 nsmgr.AddNamespace ("w", OXMLDefinesExcel.NameSpace.worksheet);
@@ -500,7 +527,7 @@ namespace OXMLControl.Excel {
                 nsmgr.AddNamespace ("d", xmlDocWorkbook.DocumentElement.NamespaceURI);
                 nsmgr.AddNamespace ("w", OXMLDefinesExcel.NameSpace.worksheet);
                 //このｾﾙが含まれるsheetを探す
-                string xpath = string.Format ("//d:sheet[@name='{0}']", sheetName);
+                string xpath = string.Format ("//d:sheet[@name={0}]", XPathLiteral (sheetName));
                 XmlNode sheetNode = xmlDocWorkbook.SelectSingleNode (xpath, nsmgr);
                 if (sheetNode != null) {
                     //sheetのIDを探す
@@ -536,7 +563,7 @@ namespace OXMLControl.Excel {
 
                                 if (cell [r, 0].height > 0) {
                                     preRwNode.Attributes.Append (xmlDocFile.CreateAttribute ("ht"));
-                                    preRwNode.Attributes ["ht"].Value = cell [r, 0].height.ToString ();
+                                    preRwNode.Attributes ["ht"].Value = cell [r, 0].height.ToString (CultureInfo.InvariantCulture);
 
                                     preRwNode.Attributes.Append (xmlDocFile.CreateAttribute ("customHeight"));
                                     preRwNode.Attributes ["customHeight"].Value = "1";
@@ -548,10 +575,10 @@ namespace OXMLControl.Excel {
                                 XmlAttribute tmpAtr = preRwNode.Attributes ["ht"];
                                 if (tmpAtr == null) {
                                     preRwNode.Attributes.Append (xmlDocFile.CreateAttribute ("ht"));
-                                    preRwNode.Attributes ["ht"].Value = cell [r, 0].height.ToString ();
+                                    preRwNode.Attributes ["ht"].Value = cell [r, 0].height.ToString (CultureInfo.InvariantCulture);
                                 }
                                 else { //登録されている場合は値を上書き
-                                    preRwNode.Attributes ["ht"].Value = cell [r, 0].height.ToString ();
+                                    preRwNode.Attributes ["ht"].Value = cell [r, 0].height.ToString (CultureInfo.InvariantCulture);
                                 }
 
                                 // customHeight
@@ -645,7 +672,10 @@ namespace OXMLControl.Excel {
                                 }
 
                                 preRwNode.AppendChild (c_Node);
-                                preWsNode.AppendChild (preRwNode);
+                                // 新しい行は、行番号がより大きい最初の行の前(なければ最後)に入れる
+                                if (preRwNode.ParentNode == null) {
+                                    preWsNode.InsertBefore (preRwNode, preWsNode.SelectSingleNode (string.Format ("w:row[@r > {0}]", currentRow), nsmgr));
+                                }
 
                                 if (cell [r, c].formula.Length > 0) {
                                     XmlNode f_Node = c_Node.SelectSingleNode (".//w:f", nsmgr);
@@ -727,7 +757,7 @@ namespace OXMLControl.Excel {
                 nsmgr.AddNamespace ("d", xmlDocWorkbook.DocumentElement.NamespaceURI);
                 nsmgr.AddNamespace ("w", OXMLDefinesExcel.NameSpace.worksheet);
                 //このｾﾙが含まれるsheetを探す
-                string xpath = string.Format ("//d:sheet[@name='{0}']", sheetName);
+                string xpath = string.Format ("//d:sheet[@name={0}]", XPathLiteral (sheetName));
                 XmlNode sheetNode = xmlDocWorkbook.SelectSingleNode (xpath, nsmgr);
                 if (sheetNode != null) {
                     //sheetのIDを探す
@@ -846,7 +876,7 @@ namespace OXMLControl.Excel {
                                             currentRowNode.Attributes ["r"].Value = currentRow;
                                             if (cell [r, c].height > 0) {
                                                 currentRowNode.Attributes.Append (xmlDocFile.CreateAttribute ("ht"));
-                                                currentRowNode.Attributes ["ht"].Value = cell [r, c].height.ToString ();
+                                                currentRowNode.Attributes ["ht"].Value = cell [r, c].height.ToString (CultureInfo.InvariantCulture);
 
                                                 currentRowNode.Attributes.Append (xmlDocFile.CreateAttribute ("customHeight"));
                                                 currentRowNode.Attributes ["customHeight"].Value = "1";
@@ -889,10 +919,10 @@ namespace OXMLControl.Excel {
                                             XmlAttribute tmpAtr = currentRowNode.Attributes ["ht"];
                                             if (tmpAtr == null) {
                                                 currentRowNode.Attributes.Append (xmlDocFile.CreateAttribute ("ht"));
-                                                currentRowNode.Attributes ["ht"].Value = cell [r, c].height.ToString ();
+                                                currentRowNode.Attributes ["ht"].Value = cell [r, c].height.ToString (CultureInfo.InvariantCulture);
                                             }
                                             else { //登録されている場合は値を上書き
-                                                currentRowNode.Attributes ["ht"].Value = cell [r, c].height.ToString ();
+                                                currentRowNode.Attributes ["ht"].Value = cell [r, c].height.ToString (CultureInfo.InvariantCulture);
                                             }
 
                                             // customHeight
@@ -953,6 +983,11 @@ namespace OXMLControl.Excel {
                                                 c_Node.Attributes.Append(xmlDocFile.CreateAttribute("t"));
                                             }
                                             c_Node.Attributes["t"].Value = "e";
+                                        }
+                                        else
+                                        {
+                                            // 数値になったセルには、前の型(文字列の"s"など)を残さない
+                                            c_Node.Attributes.RemoveNamedItem("t");
                                         }
                                     }
                                 }
@@ -1027,7 +1062,7 @@ namespace OXMLControl.Excel {
                 nsmgr.AddNamespace("w", OXMLDefinesExcel.NameSpace.worksheet);
 
                 //このｾﾙが含まれるsheetを探す
-                string xpath = string.Format("//d:sheet[@name='{0}']", sheetName);
+                string xpath = string.Format("//d:sheet[@name={0}]", XPathLiteral(sheetName));
                 XmlNode sheetNode = xmlDocWorkbook.SelectSingleNode(xpath, nsmgr);
                 if (sheetNode != null) {
                     //sheetのIDを探す
@@ -1065,7 +1100,6 @@ namespace OXMLControl.Excel {
                         }
                         else {
                             int count = mergeCellsNode.ChildNodes.Count;
-                            count++;
                             mergeCellsNode.Attributes.Append(xmlDocFile.CreateAttribute("count"));
                             mergeCellsNode.Attributes["count"].Value = count.ToString();
                         }
@@ -1112,7 +1146,7 @@ namespace OXMLControl.Excel {
                     nsmgr.AddNamespace("w", OXMLDefinesExcel.NameSpace.worksheet);
 
                     //このｾﾙが含まれるsheetを探す
-                    string xpath = string.Format("//d:sheet[@name='{0}']", sheetName);
+                    string xpath = string.Format("//d:sheet[@name={0}]", XPathLiteral(sheetName));
                     XmlNode sheetNode = xmlDocWorkbook.SelectSingleNode(xpath, nsmgr);
                     if (sheetNode != null) {
                         //sheetのIDを探す
@@ -1202,6 +1236,7 @@ namespace OXMLControl.Excel {
             }
             catch (Exception)
             {
+                return null;
             }
 
             return resArray[num].ToString();
@@ -1235,7 +1270,7 @@ namespace OXMLControl.Excel {
                     }
                     else
                     {
-                        sheetList = workbookDoc.SelectNodes(String.Format(@"//d:sheet[@name='{0}']", sheetName), xmlns);
+                        sheetList = workbookDoc.SelectNodes(String.Format(@"//d:sheet[@name={0}]", XPathLiteral(sheetName)), xmlns);
                     }
                     foreach (XmlNode node in sheetList)
                     {
@@ -1298,6 +1333,7 @@ namespace OXMLControl.Excel {
             }
             catch (Exception)
             {
+                return null;
             }
             return resArray;
         }
