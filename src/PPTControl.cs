@@ -19,6 +19,22 @@ namespace OXMLControl.PPT
             }
 
         }
+        // presentation.xmlのsldIdLstから、表示順に並んだスライドのリレーションIDを返す
+        private static ArrayList GetSlideIdList(Stream presentationStream)
+        {
+            ArrayList ids = new ArrayList();
+            XmlDocument xDoc = new XmlDocument();
+            xDoc.XmlResolver = null;
+            xDoc.Load(presentationStream);
+            presentationStream.Close();
+            XmlNamespaceManager nsmgr = new XmlNamespaceManager(xDoc.NameTable);
+            nsmgr.AddNamespace("r", "http://schemas.openxmlformats.org/officeDocument/2006/relationships");
+            nsmgr.AddNamespace("p", "http://schemas.openxmlformats.org/presentationml/2006/main");
+            foreach (XmlNode node in xDoc.SelectNodes("/p:presentation/p:sldIdLst/p:sldId/@r:id", nsmgr))
+                ids.Add(node.Value);
+            return ids;
+        }
+
         // スライドの総数を返す関数
         public int GetSlideCount()
         {
@@ -37,6 +53,7 @@ namespace OXMLControl.PPT
                 int no;
 
                 PresentationPart presentationPart = pptFile.PresentationPart;
+                ArrayList slideIds = GetSlideIdList(presentationPart.GetStream());
 
                 // Get a reference to the slide part.
                 foreach (SlidePart slidePart in presentationPart.SlideParts)
@@ -49,8 +66,8 @@ namespace OXMLControl.PPT
                         slideStr = slideStr + node.InnerText + "\r\n";
                     }
                     slideStr = slideStr + "\r\n";
-                    string fileName = System.IO.Path.GetFileNameWithoutExtension(slidePart.Uri.ToString());
-                    no = int.Parse(fileName.Substring(5));
+                    // 表示順の番号(1から)
+                    no = slideIds.IndexOf(presentationPart.GetIdOfPart(slidePart)) + 1;
                     DictionaryEntry de = new DictionaryEntry();
                     de.Key = no.ToString();
                     de.Value = slideStr;
@@ -68,7 +85,9 @@ namespace OXMLControl.PPT
                 }
             }
             catch (System.Exception)
-            { }
+            {
+                return -1;
+            }
             return rt.Count;
         
         }
@@ -108,6 +127,7 @@ namespace OXMLControl.PPT
                 xDoc.XmlResolver = null;
                 ArrayList tmpList = new ArrayList();
                 PresentationPart presentationPart = pptFile.PresentationPart;
+                ArrayList slideIds = GetSlideIdList(presentationPart.GetStream());
 
                 // Get a reference to the slide part.
                 foreach (SlidePart slidePart in presentationPart.SlideParts)
@@ -161,8 +181,8 @@ namespace OXMLControl.PPT
                         slideStr += val.Value;
                     }
 
-                    string fileName = System.IO.Path.GetFileNameWithoutExtension(slidePart.Uri.ToString());
-                    int no = int.Parse(fileName.Substring(5));
+                    // 表示順の番号(1から)
+                    int no = slideIds.IndexOf(presentationPart.GetIdOfPart(slidePart)) + 1;
                     DictionaryEntry de = new DictionaryEntry();
                     de.Key = no.ToString();
                     de.Value = slideStr;
@@ -207,6 +227,7 @@ namespace OXMLControl.PPT
             {
                 Uri documentUri = PackUriHelper.ResolvePartUri(new Uri("/", UriKind.Relative), relationship.TargetUri);
                 officeDocument = myPackage.GetPart(documentUri);
+                ArrayList slideIds = GetSlideIdList(officeDocument.GetStream());
 
                 PackagePart slidePart = null;
                 Uri slideUri = null;
@@ -266,8 +287,8 @@ namespace OXMLControl.PPT
                         slideStr += val.Value;
                     }
 
-                    string fileName = System.IO.Path.GetFileNameWithoutExtension(slidePart.Uri.ToString());
-                    int no = int.Parse(fileName.Substring(5));
+                    // 表示順の番号(1から)
+                    int no = slideIds.IndexOf(slideRelationship.Id) + 1;
                     DictionaryEntry de = new DictionaryEntry();
                     de.Key = no.ToString();
                     de.Value = slideStr;
@@ -302,6 +323,7 @@ namespace OXMLControl.PPT
                 xDoc.XmlResolver = null;
                 ArrayList tmpList = new ArrayList();
                 PresentationPart presentationPart = pptFile.PresentationPart;
+                ArrayList slideIds = GetSlideIdList(presentationPart.GetStream());
 
                 // Get a reference to the slide part.
                 foreach (SlidePart slidePart in presentationPart.SlideParts)
@@ -328,8 +350,8 @@ namespace OXMLControl.PPT
                         }
                     }
 
-                    string fileName = System.IO.Path.GetFileNameWithoutExtension(slidePart.Uri.ToString());
-                    int no = int.Parse(fileName.Substring(5));
+                    // 表示順の番号(1から)
+                    int no = slideIds.IndexOf(presentationPart.GetIdOfPart(slidePart)) + 1;
                     DictionaryEntry de = new DictionaryEntry();
                     de.Key = no.ToString();
                     de.Value = slideStr;
@@ -365,6 +387,7 @@ namespace OXMLControl.PPT
             {
                 Uri documentUri = PackUriHelper.ResolvePartUri(new Uri("/", UriKind.Relative), relationship.TargetUri);
                 officeDocument = myPackage.GetPart(documentUri);
+                ArrayList slideIds = GetSlideIdList(officeDocument.GetStream());
 
                 PackagePart slidePart = null;
 
@@ -404,8 +427,8 @@ namespace OXMLControl.PPT
                                 slideStr = slideStr + node.InnerText + "\r\n";
                         }
                     }
-                    string fileName = System.IO.Path.GetFileNameWithoutExtension(slidePart.Uri.ToString());
-                    int no = int.Parse(fileName.Substring(5));
+                    // 表示順の番号(1から)
+                    int no = slideIds.IndexOf(slideRelationship.Id) + 1;
                     DictionaryEntry de = new DictionaryEntry();
                     de.Key = no.ToString();
                     de.Value = slideStr;
@@ -440,12 +463,13 @@ namespace OXMLControl.PPT
                 PresentationDocument pptFile = PresentationDocument.Open(myPackage);
 
                 PresentationPart presentationPart = pptFile.PresentationPart;
+                ArrayList slideIds = GetSlideIdList(presentationPart.GetStream());
 
                 // Get a reference to the slide part.
                 foreach (SlidePart slidePart in presentationPart.SlideParts)
                 {
-                    string fileName = System.IO.Path.GetFileNameWithoutExtension(slidePart.Uri.ToString());
-                    int no = int.Parse(fileName.Substring(5));
+                    // 表示順の番号(1から)
+                    int no = slideIds.IndexOf(presentationPart.GetIdOfPart(slidePart)) + 1;
                     if (slideNum == no)
                     {
 
@@ -466,6 +490,7 @@ namespace OXMLControl.PPT
                             slideDoc.Load(slidePart.GetStream());
                             Stream relsStream = slidePart.GetStream(FileMode.Create);
                             slideDoc.Save(relsStream);
+                            relsStream.Close();
                             xDoc.LoadXml(Resource.blankNotesSlide);
 
                             //最新のＳＤＫでは数値は自動で入らないので、手動入力する
@@ -533,7 +558,8 @@ namespace OXMLControl.PPT
 
                         Stream stream = notesSlidePart.GetStream(FileMode.Create);
                         xDoc.Save(stream);
-                        break; //目的のスライドが見つかったら抜ける
+                        stream.Close();
+                        return true; //目的のスライドに書けたら終わり
                     }
 
                 }
@@ -541,7 +567,7 @@ namespace OXMLControl.PPT
             catch (System.Exception)
             { 
             }
-            return true;
+            return false;
         }
 
 
@@ -559,12 +585,13 @@ namespace OXMLControl.PPT
 
             PresentationDocument pptFile = PresentationDocument.Open(myPackage);
             PresentationPart presentationPart = pptFile.PresentationPart;
+            ArrayList slideIds = GetSlideIdList(presentationPart.GetStream());
 
             // Get a reference to the slide part.
             foreach (SlidePart slidePart in presentationPart.SlideParts)
             {
-                string fileName = System.IO.Path.GetFileNameWithoutExtension(slidePart.Uri.ToString());
-                int no = int.Parse(fileName.Substring(5));
+                // 表示順の番号(1から)
+                int no = slideIds.IndexOf(presentationPart.GetIdOfPart(slidePart)) + 1;
                 // 指定したページ番号のスライド回
                 if (slideNum == no)
                 {
@@ -591,13 +618,14 @@ namespace OXMLControl.PPT
                     EmbeddedObjectPart sndPart = slidePart.AddEmbeddedObjectPart("audio/wav");
                     string sndRid = slidePart.GetIdOfPart(sndPart);
 
-                    Stream oStream = System.IO.File.Open(filename, FileMode.Open );
                     Stream stream = sndPart.GetStream();
-                    byte[] buf = new byte[4096];
-                    int n;
-                    while ((n = oStream.Read(buf, 0, 4096)) > 0)
-                        stream.Write(buf, 0, n);
-                    oStream.Close();
+                    using (Stream oStream = System.IO.File.Open(filename, FileMode.Open, FileAccess.Read))
+                    {
+                        byte[] buf = new byte[4096];
+                        int n;
+                        while ((n = oStream.Read(buf, 0, 4096)) > 0)
+                            stream.Write(buf, 0, n);
+                    }
                     stream.Close();
 
                     // 音声のアイコン画像をスライドに埋め込む
@@ -667,18 +695,33 @@ namespace OXMLControl.PPT
                             idNode.Attributes["spid"].Value = spId.ToString();
                     }
 
-                    // XmlDocumentで生成するとNamespaceが崩れるっぽいので、XmlElementで作ったほうがいい
-                    XmlElement xe2 = xDoc.CreateElement("p:timing", "http://schemas.openxmlformats.org/presentationml/2006/main");
-                    xe2.InnerXml = timing.InnerXml;
-                    xsld.AppendChild(xe2);
+                    // 既にtimingがあれば、そのルートにaudioを足す（cTnのidは使われていない番号にする）
+                    XmlNode rootList = xsld.SelectSingleNode("p:timing/p:tnLst/p:par/p:cTn/p:childTnLst", nsmgr);
+                    if (rootList != null)
+                    {
+                        int ctnId = 0;
+                        foreach (XmlNode ctnIdAttr in xsld.SelectNodes("p:timing//p:cTn/@id", nsmgr))
+                            ctnId = Math.Max(ctnId, int.Parse(ctnIdAttr.Value));
+                        timing.SelectSingleNode(".//p:audio//p:cTn", nsmgr).Attributes["id"].Value = (ctnId + 1).ToString();
+                        rootList.AppendChild(xDoc.ImportNode(timing.SelectSingleNode(".//p:audio", nsmgr), true));
+                    }
+                    else
+                    {
+                        // XmlDocumentで生成するとNamespaceが崩れるっぽいので、XmlElementで作ったほうがいい
+                        XmlElement xe2 = xDoc.CreateElement("p:timing", "http://schemas.openxmlformats.org/presentationml/2006/main");
+                        xe2.InnerXml = timing.InnerXml;
+                        // timingはextLstより前に置く
+                        xsld.InsertBefore(xe2, xsld.SelectSingleNode("p:extLst", nsmgr));
+                    }
 
                     // XMLファイルにする
                     Stream relsStream = slidePart.GetStream(FileMode.Create);
                     xDoc.Save(relsStream);
-                    break;
+                    relsStream.Close();
+                    return true;
                 }
             }//foreach
-            return true;
+            return false;
         }
     }
 }

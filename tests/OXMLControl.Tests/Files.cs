@@ -155,8 +155,10 @@ namespace OXMLControl.Tests
         /// A .pptx with one slide per entry of slides. A slide's shapes are written bottom first
         /// (the first text lies highest), and each slide ends with a slide-number field.
         /// notes[i] is the note of slide i+1, null for a slide without notes.
+        /// Slide i+1 is stored as part slide{numbers[i]}.xml (slide{i+1}.xml without numbers), as in a deck
+        /// whose slides were moved or deleted.
         /// </summary>
-        public static string Pptx(string title, string[][] slides, string[] notes)
+        public static string Pptx(string title, string[][] slides, string[] notes, params int[] numbers)
         {
             string path = TempPath(".pptx");
             using (Package package = Package.Open(path, FileMode.Create))
@@ -177,13 +179,14 @@ namespace OXMLControl.Tests
                     {
                         shapes.Append(Shape(j + 2, 1000000 * (j + 1), Paragraph(slides[i][j])));
                     }
-                    string slideUri = "/ppt/slides/slide" + (i + 1) + ".xml";
+                    int number = numbers.Length > 0 ? numbers[i] : i + 1;
+                    string slideUri = "/ppt/slides/slide" + number + ".xml";
                     PackagePart slide = AddPart(package, slideUri, PptType + "slide+xml",
-                        "<p:sld " + PptNs + ">" + Tree(shapes.ToString()) + "<p:clrMapOvr><a:masterClrMapping/></p:clrMapOvr></p:sld>");
+                        "<p:sld " + PptNs + ">" + Tree(shapes.ToString()) + "<p:clrMapOvr><a:masterClrMapping/></p:clrMapOvr><p:extLst/></p:sld>");
                     presentation.CreateRelationship(slide.Uri, TargetMode.Internal, Rel + "/slide", "rId" + (i + 1));
                     if (notes[i] != null)
                     {
-                        PackagePart note = AddPart(package, "/ppt/notesSlides/notesSlide" + (i + 1) + ".xml", PptType + "notesSlide+xml",
+                        PackagePart note = AddPart(package, "/ppt/notesSlides/notesSlide" + number + ".xml", PptType + "notesSlide+xml",
                             "<p:notes " + PptNs + ">" + Tree(Shape(2, 0, Paragraph(notes[i]))) + "</p:notes>");
                         slide.CreateRelationship(note.Uri, TargetMode.Internal, Rel + "/notesSlide");
                     }

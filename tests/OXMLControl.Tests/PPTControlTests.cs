@@ -8,10 +8,10 @@ namespace OXMLControl.Tests
 {
     public class PPTControlTests
     {
-        static string Deck()
+        static string Deck(params int[] numbers)
         {
             return Files.Pptx("Deck", new string[][] { new string[] { "Top", "Bottom" }, new string[] { "Only" } },
-                new string[] { "note one", null });
+                new string[] { "note one", null }, numbers);
         }
 
         [Fact]
@@ -23,7 +23,9 @@ namespace OXMLControl.Tests
         [Fact]
         public void SlidesTextsAndNotes()
         {
-            using (PPTControl ppt = new PPTControl(Deck()))
+            // in the order of the presentation, also when the slides were moved or one was deleted
+            foreach (string path in new string[] { Deck(), Deck(2, 1), Deck(1, 3) })
+            using (PPTControl ppt = new PPTControl(path))
             {
                 Assert.True(ppt.OpenPackage());
                 Assert.Equal(2, ppt.GetSlideCount());
@@ -41,19 +43,22 @@ namespace OXMLControl.Tests
         [Fact]
         public void WritesANoteToSlidesWithAndWithoutNotes()
         {
-            string path = Deck();
+            // the first slide of the presentation is stored as slide2.xml
+            string path = Deck(2, 1);
             using (PPTControl ppt = new PPTControl(path))
             {
                 ppt.OpenPackage();
                 Assert.True(ppt.WriteNoteText(1, "new one "));
                 Assert.True(ppt.WriteNoteText(2, "new two"));
+                Assert.False(ppt.WriteNoteText(3, "none"));
             }
             using (PPTControl ppt = new PPTControl(path))
             {
                 ppt.OpenPackage();
                 Assert.Equal(new string[] { "new one\r\n", "new two\r\n" }, ppt.GetSlideNoteList().ToArray());
             }
-            XmlDocument added = Files.Part(path, Files.Target(path, "/ppt/slides/slide2.xml", "notesSlide"));
+            Assert.Equal("new one", Files.Values(Files.Part(path, Files.Target(path, "/ppt/slides/slide2.xml", "notesSlide")), "(//a:p)[1]"));
+            XmlDocument added = Files.Part(path, Files.Target(path, "/ppt/slides/slide1.xml", "notesSlide"));
             Assert.Equal("2", Files.Values(added, "//a:fld[@type='slidenum']/a:t"));
         }
 
@@ -67,6 +72,8 @@ namespace OXMLControl.Tests
             {
                 ppt.OpenPackage();
                 Assert.True(ppt.EmbedSoundFileToSlide(1, wav));
+                // a second sound joins the slide's timing, with a cTn id of its own
+                Assert.True(ppt.EmbedSoundFileToSlide(1, wav));
             }
             XmlDocument slide = Files.Part(path, "/ppt/slides/slide1.xml");
             XmlNode pic = slide.SelectSingleNode("/p:sld/p:cSld/p:spTree/p:pic", Files.Ns);
@@ -79,7 +86,9 @@ namespace OXMLControl.Tests
             string iconPart = Files.Target(path, "/ppt/slides/slide1.xml", icon);
             Assert.EndsWith(".png", iconPart);
             Assert.Equal("image/png", Files.ContentType(path, iconPart));
-            Assert.Equal("100", Files.Values(slide, "/p:sld/p:timing//p:spTgt/@spid"));
+            Assert.Equal("100,101", Files.Values(slide, "/p:sld/p:timing//p:spTgt/@spid"));
+            Assert.Equal("2,3", Files.Values(slide, "/p:sld/p:timing//p:audio//p:cTn/@id"));
+            Assert.Equal("extLst", slide.SelectSingleNode("/p:sld/p:timing", Files.Ns).NextSibling.LocalName);
         }
 
         [Fact]
