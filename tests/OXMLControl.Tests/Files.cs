@@ -110,16 +110,17 @@ namespace OXMLControl.Tests
         }
 
         /// <summary>
-        /// A .docx whose paragraphs are given in order; one that starts with "#" is a Heading 1 (pStyle "1").
+        /// A .docx whose paragraphs are given in order; one that starts with "#" is a Heading 1 (pStyle "1"),
+        /// one that starts with "-" a list paragraph (pStyle "ListParagraph").
         /// </summary>
         public static string Docx(string title, string creator, params string[] paragraphs)
         {
             StringBuilder body = new StringBuilder();
             foreach (string paragraph in paragraphs)
             {
-                bool heading = paragraph.StartsWith("#");
-                body.Append("<w:p>" + (heading ? "<w:pPr><w:pStyle w:val=\"1\"/></w:pPr>" : "")
-                    + "<w:r><w:t>" + paragraph.TrimStart('#') + "</w:t></w:r></w:p>");
+                string style = paragraph.StartsWith("#") ? "1" : paragraph.StartsWith("-") ? "ListParagraph" : null;
+                body.Append("<w:p>" + (style != null ? "<w:pPr><w:pStyle w:val=\"" + style + "\"/></w:pPr>" : "")
+                    + "<w:r><w:t>" + paragraph.TrimStart('#', '-') + "</w:t></w:r></w:p>");
             }
             string path = TempPath(".docx");
             using (Package package = Package.Open(path, FileMode.Create))

@@ -18,7 +18,7 @@ namespace OXMLControl.Tests
         [Fact]
         public void WordHeadingsTextAndProperties()
         {
-            string path = Files.Docx("Report", "Taro", "#Intro", "first", "second", "#", "#Results", "done");
+            string path = Files.Docx("Report", "Taro", "#Intro", "first", "-second", "#", "#Results", "done");
             using (OXMLControl word = new OXMLControl(path))
             {
                 Assert.True(word.OpenPackage());

@@ -20,15 +20,17 @@ namespace OXMLControl
 			this.myFileName = _fileName;
 			try
 			{
-				if ((Path.GetExtension(_fileName) == ".docx") || (Path.GetExtension(_fileName) == ".docm"))
+				// 拡張子は大文字小文字を区別しない
+				string extension = Path.GetExtension(_fileName).ToLowerInvariant();
+				if ((extension == ".docx") || (extension == ".docm"))
 				{
 					fileType = OXMLDefines.FileType.Word;
 				}
-				else if ((Path.GetExtension(_fileName) == ".xlsx") || (Path.GetExtension(_fileName) == ".xlsm"))
+				else if ((extension == ".xlsx") || (extension == ".xlsm"))
 				{
 					fileType = OXMLDefines.FileType.Excel;
 				}
-				else if ((Path.GetExtension(_fileName) == ".pptx") || (Path.GetExtension(_fileName) == ".pptm"))
+				else if ((extension == ".pptx") || (extension == ".pptm"))
 				{
 					fileType = OXMLDefines.FileType.PPT;
 				}
@@ -99,10 +101,13 @@ namespace OXMLControl
 			try
 			{
 
-				WordprocessingDocument wordDocument = WordprocessingDocument.Open(myPackage);
 				XmlDocument doc = new XmlDocument();
 				doc.XmlResolver = null;
-				doc.Load(wordDocument.MainDocumentPart.GetStream());
+				using (WordprocessingDocument wordDocument = WordprocessingDocument.Open(myPackage))
+				using (Stream stream = wordDocument.MainDocumentPart.GetStream())
+				{
+					doc.Load(stream);
+				}
 				XmlNodeList _parentNodes = doc.GetElementsByTagName("w:p");
 				foreach (XmlNode _parentNode in _parentNodes)
 				{
@@ -148,10 +153,13 @@ namespace OXMLControl
 			int paragraphCount = -1;
 			try
 			{
-				WordprocessingDocument wordDocument = WordprocessingDocument.Open(myPackage);
 				XmlDocument doc = new XmlDocument();
 				doc.XmlResolver = null;
-				doc.Load(wordDocument.MainDocumentPart.GetStream());
+				using (WordprocessingDocument wordDocument = WordprocessingDocument.Open(myPackage))
+				using (Stream stream = wordDocument.MainDocumentPart.GetStream())
+				{
+					doc.Load(stream);
+				}
 				XmlNodeList _parentNodes = doc.GetElementsByTagName("w:p");
 				foreach (XmlNode _parentNode in _parentNodes)
 				{
@@ -159,7 +167,8 @@ namespace OXMLControl
 
 					XmlNodeList _nodelist = xmlNodeList.GetElementsByTagName("w:pStyle");
 
-					if (_nodelist.Count > 0)
+					// Heading1以外のスタイル(リストなど)の段落は本文として扱う
+					if (_nodelist.Count > 0 && _nodelist[0].Attributes.GetNamedItem("w:val").Value.ToString() == "1")
 					{
 						foreach (XmlNode _childnode in _nodelist)
 						{
@@ -212,10 +221,13 @@ namespace OXMLControl
 			try
 			{
 
-				WordprocessingDocument wordDocument = WordprocessingDocument.Open(myPackage);
 				XmlDocument doc = new XmlDocument();
 				doc.XmlResolver = null;
-				doc.Load(wordDocument.MainDocumentPart.GetStream());
+				using (WordprocessingDocument wordDocument = WordprocessingDocument.Open(myPackage))
+				using (Stream stream = wordDocument.MainDocumentPart.GetStream())
+				{
+					doc.Load(stream);
+				}
 				XmlNodeList _parentNodes = doc.GetElementsByTagName("w:p");
 				foreach (XmlNode _parentNode in _parentNodes)
 				{
@@ -245,6 +257,10 @@ namespace OXMLControl
 			catch (Exception)
 			{
 			}
+			if (num < 0 || num >= paragraphList.Count)
+			{
+				return "";
+			}
 			return paragraphList[num].ToString();
 		}
 
@@ -263,10 +279,16 @@ namespace OXMLControl
 			string Property = "";
 			try
 			{
-				WordprocessingDocument wordDocument = WordprocessingDocument.Open(myPackage);
 				XmlDocument doc = new XmlDocument();
 				doc.XmlResolver = null;
-				doc.Load(wordDocument.CoreFilePropertiesPart.GetStream());
+				// Word、Excel、PowerPointのどれでも、パッケージのcore-propertiesリレーションから読む
+				foreach (PackageRelationship relationship in myPackage.GetRelationshipsByType("http://schemas.openxmlformats.org/package/2006/relationships/metadata/core-properties"))
+				{
+					using (Stream stream = myPackage.GetPart(PackUriHelper.ResolvePartUri(new Uri("/", UriKind.Relative), relationship.TargetUri)).GetStream())
+					{
+						doc.Load(stream);
+					}
+				}
 				XmlNodeList _parentNodes = doc.GetElementsByTagName(format);
 				Property = _parentNodes[0].InnerText;
 			}
@@ -288,10 +310,13 @@ namespace OXMLControl
 			try
 			{
 
-				WordprocessingDocument wordDocument = WordprocessingDocument.Open(myPackage);
 				XmlDocument doc = new XmlDocument();
 				doc.XmlResolver = null;
-				doc.Load(wordDocument.MainDocumentPart.GetStream());
+				using (WordprocessingDocument wordDocument = WordprocessingDocument.Open(myPackage))
+				using (Stream stream = wordDocument.MainDocumentPart.GetStream())
+				{
+					doc.Load(stream);
+				}
 				XmlNodeList _parentNodes = doc.GetElementsByTagName("w:p");
 				foreach (XmlNode _parentNode in _parentNodes)
 				{
