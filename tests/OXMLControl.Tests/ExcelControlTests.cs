@@ -135,10 +135,12 @@ namespace OXMLControl.Tests
             Assert.Equal("20,1", Files.Values(sheet, "//w:row[@r='4']/@ht|//w:row[@r='4']/@customHeight"));
             XmlDocument strings = Files.Part(book.GetFileName(0), "/xl/sharedStrings.xml");
             Assert.Equal("2,2,name,next", Files.Values(strings, "/w:sst/@count|/w:sst/@uniqueCount|//w:t"));
-            // an existing row stays where it is, and a new row goes before the rows below it
-            Assert.True(book.SetValueToCellRange("Sheet1", "E3", new ExcelCell[,] { { Cell(1, "5") } }));
+            // an existing row stays where it is and takes a cell in column order; a new row goes before the rows below it
+            Assert.True(book.SetValueToCellRange("Sheet1", "A3", new ExcelCell[,] { { Cell(1, "5") } }));
             Assert.True(book.SetValueToCellRange("Sheet1", "A1", new ExcelCell[,] { { Cell(1, "1") } }));
-            Assert.Equal("1,3,4", Files.Values(Sheet(book), "//w:row/@r"));
+            sheet = Sheet(book);
+            Assert.Equal("1,3,4", Files.Values(sheet, "//w:row/@r"));
+            Assert.Equal("A3,B3,C3,D3", Files.Values(sheet, "//w:row[@r='3']/w:c/@r"));
         }
 
         [Fact]

@@ -671,7 +671,15 @@ namespace OXMLControl.Excel {
                                     }
                                 }
 
-                                preRwNode.AppendChild (c_Node);
+                                // 既にある行では、列がより後ろの最初のセルの前(なければ最後)に入れる
+                                XmlNode nextCell = null;
+                                foreach (XmlNode nd in preRwNode.ChildNodes) {
+                                    if (CellCompare (nd.Attributes ["r"].Value, formula) > 0) {
+                                        nextCell = nd;
+                                        break;
+                                    }
+                                }
+                                preRwNode.InsertBefore (c_Node, nextCell);
                                 // 新しい行は、行番号がより大きい最初の行の前(なければ最後)に入れる
                                 if (preRwNode.ParentNode == null) {
                                     preWsNode.InsertBefore (preRwNode, preWsNode.SelectSingleNode (string.Format ("w:row[@r > {0}]", currentRow), nsmgr));
