@@ -80,12 +80,15 @@ namespace OXMLControl.Tests
             Assert.Equal("Bar", Files.Values(bar, "//c:title//a:t"));
             Assert.Equal("Apple,Pear", Files.Values(bar, "//c:barChart/c:ser/c:tx//c:v"));
             Assert.Equal("0,2", Files.Values(bar, "//c:barChart/c:ser/c:idx/@val"));
+            // the series come before the axis ids
+            Assert.Equal("ser", bar.SelectSingleNode("//c:barChart/c:axId", Files.Ns).PreviousSibling.LocalName);
             Assert.Equal("Jan,Feb", Files.Values(bar, "//c:ser[1]/c:cat//c:v"));
             Assert.Equal("Sheet1!$B$4:$C$4,5,", Files.Values(bar, "//c:ser[2]/c:val//c:f|//c:ser[2]/c:val//c:v"));
 
             XmlDocument lines = Files.Part(path, Files.Target(path, drawing, rids[1]));
             Assert.Equal("Line", Files.Values(lines, "//c:title//a:t"));
             Assert.Equal("10,20", Files.Values(lines, "//c:lineChart/c:ser[1]/c:val//c:v"));
+            Assert.Equal("ser", lines.SelectSingleNode("//c:lineChart/c:axId", Files.Ns).PreviousSibling.LocalName);
             Assert.Equal("30,5", Files.Values(lines, "//c:valAx/c:scaling/c:max/@val|//c:valAx/c:scaling/c:min/@val"));
             Assert.Equal("00FF00,1", Files.Values(lines, "//c:ser[2]/c:spPr/a:ln//a:srgbClr/@val|//c:ser[2]/c:dLbls/c:showVal/@val"));
         }

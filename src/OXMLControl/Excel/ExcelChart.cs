@@ -374,7 +374,8 @@ namespace OXMLControl.Excel
                 {
                     XmlNode serNode;
                     serNode = chartXml.CreateElement("ser", NameSpace.chart);
-                    mainChartNode.AppendChild(serNode);
+                    // 系列はaxIdより前に並べる
+                    mainChartNode.InsertBefore(serNode, mainChartNode.SelectSingleNode("c:axId", ns));
 
                     XmlNode idxNode, orderNode;
                     idxNode = chartXml.CreateElement("idx", NameSpace.chart);
@@ -671,7 +672,8 @@ namespace OXMLControl.Excel
 
                 XmlNode serNode;
                 serNode = chartXml.CreateElement("ser", NameSpace.chart);
-                barChartNode.AppendChild(serNode);
+                // 系列はaxIdより前に並べる
+                barChartNode.InsertBefore(serNode, barChartNode.SelectSingleNode("c:axId", ns));
 
                 XmlNode idxNode, orderNode;
                 idxNode = chartXml.CreateElement("idx", NameSpace.chart);
