@@ -1,11 +1,8 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Xml;
 using DocumentFormat.OpenXml.Packaging;
-using DocumentFormat.OpenXml.Office2010.Excel;
 
-using namespaceA = OXMLControl.Excel;//名前空間を省略
 namespace OXMLControl.Excel
 {
     /// <summary>
@@ -363,55 +360,55 @@ namespace OXMLControl.Excel
                     nsmgrWorkBook.AddNamespace("d",
                         workbookDocument.DocumentElement.NamespaceURI);//この行は、2回目以降不要
                     nsmgrWorkBook.AddNamespace("w",
-                        namespaceA.OXMLDefinesExcel.NameSpace.worksheet);//適宜追加
+                        OXMLDefinesExcel.NameSpace.worksheet);//適宜追加
 
                     WorkbookStylesPart stylePart = workbookPart.WorkbookStylesPart;
-                    System.Xml.XmlDocument hiddenDoc = new System.Xml.XmlDocument();
-                    hiddenDoc.XmlResolver = null;
-                    hiddenDoc.Load(stylePart.GetStream());
+                    System.Xml.XmlDocument styleDoc = new System.Xml.XmlDocument();
+                    styleDoc.XmlResolver = null;
+                    styleDoc.Load(stylePart.GetStream());
 
                     //最初の枠になる<fonts></fonts>要素を探します
-                    System.Xml.XmlNode fonts_element = hiddenDoc.SelectSingleNode(
+                    System.Xml.XmlNode fonts_element = styleDoc.SelectSingleNode(
                         "//w:fonts", nsmgrWorkBook);
                     //なかったならば作成します
                     if (fonts_element == null)
                     {
-                        fonts_element = hiddenDoc.CreateElement(
-                            "fonts", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
-                        fonts_element.Attributes.Append(hiddenDoc.CreateAttribute("count"));
+                        fonts_element = styleDoc.CreateElement(
+                            "fonts", OXMLDefinesExcel.NameSpace.worksheet);
+                        fonts_element.Attributes.Append(styleDoc.CreateAttribute("count"));
                         fonts_element.Attributes["count"].Value = "0";
                         //スキーマの順に、前に来る要素の後ろ(なければ先頭)に入れます
-                        hiddenDoc.DocumentElement.InsertAfter(fonts_element,
-                            hiddenDoc.SelectSingleNode("//w:numFmts", nsmgrWorkBook));
+                        styleDoc.DocumentElement.InsertAfter(fonts_element,
+                            styleDoc.SelectSingleNode("//w:numFmts", nsmgrWorkBook));
                     }
 
                     //1つの<font[ ]></font>要素を作ります
-                    System.Xml.XmlNode font_element = hiddenDoc.CreateElement(
-                            "font", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
+                    System.Xml.XmlNode font_element = styleDoc.CreateElement(
+                            "font", OXMLDefinesExcel.NameSpace.worksheet);
 
                     //<b/>要素であると、フォントボールドになっている
                     //<b/>
                     if (style.b == true)
                     {
-                        System.Xml.XmlNode b_element = hiddenDoc.CreateElement(
-                        "b", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
+                        System.Xml.XmlNode b_element = styleDoc.CreateElement(
+                        "b", OXMLDefinesExcel.NameSpace.worksheet);
                         font_element.AppendChild(b_element);
                     }
 
                     //<charset val= />要素であると、文字セットの設定がわかる
                     //<charset val="128"/>
-                    System.Xml.XmlNode charset_element = hiddenDoc.CreateElement(
-                        "charset", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
-                    charset_element.Attributes.Append(hiddenDoc.CreateAttribute("val"));
+                    System.Xml.XmlNode charset_element = styleDoc.CreateElement(
+                        "charset", OXMLDefinesExcel.NameSpace.worksheet);
+                    charset_element.Attributes.Append(styleDoc.CreateAttribute("val"));
                     charset_element.Attributes["val"].Value = style.charset.ToString();
                     font_element.AppendChild(charset_element);
 
                     //<color [] /> -- font属性に対するcolor情報を入手していない時には飛ばす
                     if (style.colorStyle != null && style.colorStyle != "")
                     {
-                        System.Xml.XmlNode color_element = hiddenDoc.CreateElement(
-                            "color", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
-                        color_element.Attributes.Append(hiddenDoc.CreateAttribute(style.colorStyle));
+                        System.Xml.XmlNode color_element = styleDoc.CreateElement(
+                            "color", OXMLDefinesExcel.NameSpace.worksheet);
+                        color_element.Attributes.Append(styleDoc.CreateAttribute(style.colorStyle));
                         color_element.Attributes[style.colorStyle].Value = style.colorValue;
                         font_element.AppendChild(color_element);
                     }
@@ -420,8 +417,8 @@ namespace OXMLControl.Excel
                     //設定されているならば<condense />が入る
                     if (style.condense)
                     {
-                        System.Xml.XmlNode condense_element = hiddenDoc.CreateElement(
-                            "condense", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
+                        System.Xml.XmlNode condense_element = styleDoc.CreateElement(
+                            "condense", OXMLDefinesExcel.NameSpace.worksheet);
                         font_element.AppendChild(condense_element);
                     }
 
@@ -429,15 +426,15 @@ namespace OXMLControl.Excel
                     //設定されているならば<extend />が入る
                     if (style.extend)
                     {
-                        System.Xml.XmlNode extend_element = hiddenDoc.CreateElement(
-                            "extend", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
+                        System.Xml.XmlNode extend_element = styleDoc.CreateElement(
+                            "extend", OXMLDefinesExcel.NameSpace.worksheet);
                         font_element.AppendChild(extend_element);
                     }
                     
                     //<family val="" /> -- font属性に対するfamilyを記入
-                    System.Xml.XmlNode family_element = hiddenDoc.CreateElement(
-                            "family", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
-                    family_element.Attributes.Append(hiddenDoc.CreateAttribute("val"));
+                    System.Xml.XmlNode family_element = styleDoc.CreateElement(
+                            "family", OXMLDefinesExcel.NameSpace.worksheet);
+                    family_element.Attributes.Append(styleDoc.CreateAttribute("val"));
                     family_element.Attributes["val"].Value = style.family.ToString();
                     font_element.AppendChild(family_element);
                     
@@ -445,15 +442,15 @@ namespace OXMLControl.Excel
                     //設定されているならば<i />が入る
                     if (style.i)
                     {
-                        System.Xml.XmlNode i_element = hiddenDoc.CreateElement(
-                            "i", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
+                        System.Xml.XmlNode i_element = styleDoc.CreateElement(
+                            "i", OXMLDefinesExcel.NameSpace.worksheet);
                         font_element.AppendChild(i_element);
                     }
                     
                     //<name val="" /> -- font属性に対するnameを記入
-                    System.Xml.XmlNode name_element = hiddenDoc.CreateElement(
-                            "name", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
-                    name_element.Attributes.Append(hiddenDoc.CreateAttribute("val"));
+                    System.Xml.XmlNode name_element = styleDoc.CreateElement(
+                            "name", OXMLDefinesExcel.NameSpace.worksheet);
+                    name_element.Attributes.Append(styleDoc.CreateAttribute("val"));
                     name_element.Attributes["val"].Value = style.name;
                     font_element.AppendChild(name_element);
 
@@ -461,15 +458,15 @@ namespace OXMLControl.Excel
                     //設定されているならば<outline />が入る
                     if (style.outline)
                     {
-                        System.Xml.XmlNode outline_element = hiddenDoc.CreateElement(
-                            "outline", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
+                        System.Xml.XmlNode outline_element = styleDoc.CreateElement(
+                            "outline", OXMLDefinesExcel.NameSpace.worksheet);
                         font_element.AppendChild(outline_element);
                     }
 
                     //<scheme val="" /> -- font属性に対するschemeを記入
-                    System.Xml.XmlNode scheme_element = hiddenDoc.CreateElement(
-                            "scheme", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
-                    scheme_element.Attributes.Append(hiddenDoc.CreateAttribute("val"));
+                    System.Xml.XmlNode scheme_element = styleDoc.CreateElement(
+                            "scheme", OXMLDefinesExcel.NameSpace.worksheet);
+                    scheme_element.Attributes.Append(styleDoc.CreateAttribute("val"));
                     scheme_element.Attributes["val"].Value = style.scheme;
                     font_element.AppendChild(scheme_element);
 
@@ -477,8 +474,8 @@ namespace OXMLControl.Excel
                     //設定されているならば<shadow />が入る
                     if (style.shadow)
                     {
-                        System.Xml.XmlNode shadow_element = hiddenDoc.CreateElement(
-                            "shadow", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
+                        System.Xml.XmlNode shadow_element = styleDoc.CreateElement(
+                            "shadow", OXMLDefinesExcel.NameSpace.worksheet);
                         font_element.AppendChild(shadow_element);
                     }
 
@@ -486,15 +483,15 @@ namespace OXMLControl.Excel
                     //設定されているならば<strike />が入る
                     if (style.strike)
                     {
-                        System.Xml.XmlNode strike_element = hiddenDoc.CreateElement(
-                            "strike", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
+                        System.Xml.XmlNode strike_element = styleDoc.CreateElement(
+                            "strike", OXMLDefinesExcel.NameSpace.worksheet);
                         font_element.AppendChild(strike_element);
                     }
 
                     //<sz val="" /> -- font属性に対するsz(フォントサイズ)を記入
-                    System.Xml.XmlNode sz_element = hiddenDoc.CreateElement(
-                            "sz", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
-                    sz_element.Attributes.Append(hiddenDoc.CreateAttribute("val"));
+                    System.Xml.XmlNode sz_element = styleDoc.CreateElement(
+                            "sz", OXMLDefinesExcel.NameSpace.worksheet);
+                    sz_element.Attributes.Append(styleDoc.CreateAttribute("val"));
                     sz_element.Attributes["val"].Value = style.sz.ToString(System.Globalization.CultureInfo.InvariantCulture);
                     font_element.AppendChild(sz_element);
                     
@@ -502,9 +499,9 @@ namespace OXMLControl.Excel
                     //設定されているならば<u val="単線or二重線etc" />が入る
                     if (style.u != "")
                     {
-                        System.Xml.XmlNode u_element = hiddenDoc.CreateElement(
-                            "u", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
-                        u_element.Attributes.Append(hiddenDoc.CreateAttribute("val"));
+                        System.Xml.XmlNode u_element = styleDoc.CreateElement(
+                            "u", OXMLDefinesExcel.NameSpace.worksheet);
+                        u_element.Attributes.Append(styleDoc.CreateAttribute("val"));
                         u_element.Attributes["val"].Value = style.u;
                         font_element.AppendChild(u_element);
                     }
@@ -514,9 +511,9 @@ namespace OXMLControl.Excel
                     //上付きはsuperscript、下付きはsubscript
                     if (style.vertAlign != "")
                     {
-                        System.Xml.XmlNode vertAlign_element = hiddenDoc.CreateElement(
-                            "vertAlign", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
-                        vertAlign_element.Attributes.Append(hiddenDoc.CreateAttribute("val"));
+                        System.Xml.XmlNode vertAlign_element = styleDoc.CreateElement(
+                            "vertAlign", OXMLDefinesExcel.NameSpace.worksheet);
+                        vertAlign_element.Attributes.Append(styleDoc.CreateAttribute("val"));
                         vertAlign_element.Attributes["val"].Value = style.vertAlign;
                         font_element.AppendChild(vertAlign_element);
                     }
@@ -539,15 +536,15 @@ namespace OXMLControl.Excel
                     {
                         //fontsにcount属性がないならば作る
                         int count = fonts_element.ChildNodes.Count;
-                        fonts_element.Attributes.Append(hiddenDoc.CreateAttribute("count"));
+                        fonts_element.Attributes.Append(styleDoc.CreateAttribute("count"));
                         fonts_element.Attributes["count"].Value = count.ToString();
 
                         fontId = count -1;
                     }
 
                     //Saveします
-                    Stream stream_c = stylePart.GetStream(FileMode.Create);
-                    hiddenDoc.Save(stream_c);
+                    Stream stream = stylePart.GetStream(FileMode.Create);
+                    styleDoc.Save(stream);
                 }
             }
             catch (Exception)
@@ -582,48 +579,48 @@ namespace OXMLControl.Excel
                     nsmgrWorkBook.AddNamespace("d",
                         workbookDocument.DocumentElement.NamespaceURI);//この行は、2回目以降不要
                     nsmgrWorkBook.AddNamespace("w",
-                        namespaceA.OXMLDefinesExcel.NameSpace.worksheet);//適宜追加
+                        OXMLDefinesExcel.NameSpace.worksheet);//適宜追加
 
                     WorkbookStylesPart stylePart = workbookPart.WorkbookStylesPart;
-                    System.Xml.XmlDocument hiddenDoc = new System.Xml.XmlDocument();
-                    hiddenDoc.XmlResolver = null;
-                    hiddenDoc.Load(stylePart.GetStream());
+                    System.Xml.XmlDocument styleDoc = new System.Xml.XmlDocument();
+                    styleDoc.XmlResolver = null;
+                    styleDoc.Load(stylePart.GetStream());
 
                     //最初の枠になる<borders></borders>要素を探します
-                    System.Xml.XmlNode borders_element = hiddenDoc.SelectSingleNode(
+                    System.Xml.XmlNode borders_element = styleDoc.SelectSingleNode(
                         "//w:borders", nsmgrWorkBook);
                     //なかったならば作成します
                     if (borders_element == null)
                     {
-                        borders_element = hiddenDoc.CreateElement(
-                            "borders", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
-                        borders_element.Attributes.Append(hiddenDoc.CreateAttribute("count"));
+                        borders_element = styleDoc.CreateElement(
+                            "borders", OXMLDefinesExcel.NameSpace.worksheet);
+                        borders_element.Attributes.Append(styleDoc.CreateAttribute("count"));
                         borders_element.Attributes["count"].Value = "0";
                         //スキーマの順に、前に来る要素の後ろ(なければ先頭)に入れます
-                        hiddenDoc.DocumentElement.InsertAfter(borders_element,
-                            hiddenDoc.SelectSingleNode("(//w:numFmts|//w:fonts|//w:fills)[last()]", nsmgrWorkBook));
+                        styleDoc.DocumentElement.InsertAfter(borders_element,
+                            styleDoc.SelectSingleNode("(//w:numFmts|//w:fonts|//w:fills)[last()]", nsmgrWorkBook));
                     }
 
                     //1つの<border[ ]></border>要素を作ります
-                    System.Xml.XmlNode border_element = hiddenDoc.CreateElement(
-                            "border", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
+                    System.Xml.XmlNode border_element = styleDoc.CreateElement(
+                            "border", OXMLDefinesExcel.NameSpace.worksheet);
 
                     //diagonalDown要素がtrueならば<borders diagonalDown="1">と入れる
                     if (style.diagonalDown)
                     {
-                        border_element.Attributes.Append(hiddenDoc.CreateAttribute("diagonalDown"));
+                        border_element.Attributes.Append(styleDoc.CreateAttribute("diagonalDown"));
                         border_element.Attributes["diagonalDown"].Value = "1";
                     }
                     //diagonalUp要素がtrueならば<borders diagonalUp="1">と入れる
                     if (style.diagonalUp)
                     {
-                        border_element.Attributes.Append(hiddenDoc.CreateAttribute("diagonalUp"));
+                        border_element.Attributes.Append(styleDoc.CreateAttribute("diagonalUp"));
                         border_element.Attributes["diagonalUp"].Value = "1";
                     }
                     //outline要素がtrueならば<borders outline="1">と入れる
                     if (style.outline)
                     {
-                        border_element.Attributes.Append(hiddenDoc.CreateAttribute("outline"));
+                        border_element.Attributes.Append(styleDoc.CreateAttribute("outline"));
                         border_element.Attributes["outline"].Value = "1";
                     }
 
@@ -631,18 +628,18 @@ namespace OXMLControl.Excel
                     //スタイル設定がない時には無視する
                     if (style.left != "")
                     {
-                        System.Xml.XmlNode left_element = hiddenDoc.CreateElement(
-                            "left", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
-                        left_element.Attributes.Append(hiddenDoc.CreateAttribute("style"));
+                        System.Xml.XmlNode left_element = styleDoc.CreateElement(
+                            "left", OXMLDefinesExcel.NameSpace.worksheet);
+                        left_element.Attributes.Append(styleDoc.CreateAttribute("style"));
                         left_element.Attributes["style"].Value = style.left;
                         border_element.AppendChild(left_element);
                         
                         //left要素の色設定があるなら
                         if (style.leftColorStyle != "")
                         {
-                            System.Xml.XmlNode color_element = hiddenDoc.CreateElement(
-                                "color", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
-                            color_element.Attributes.Append(hiddenDoc.CreateAttribute(style.leftColorStyle));
+                            System.Xml.XmlNode color_element = styleDoc.CreateElement(
+                                "color", OXMLDefinesExcel.NameSpace.worksheet);
+                            color_element.Attributes.Append(styleDoc.CreateAttribute(style.leftColorStyle));
                             color_element.Attributes[style.leftColorStyle].Value = style.leftColorValue;
                             left_element.AppendChild(color_element);
                         }
@@ -652,18 +649,18 @@ namespace OXMLControl.Excel
                     //スタイル設定がない時には無視する
                     if (style.right != "")
                     {
-                        System.Xml.XmlNode right_element = hiddenDoc.CreateElement(
-                            "right", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
-                        right_element.Attributes.Append(hiddenDoc.CreateAttribute("style"));
+                        System.Xml.XmlNode right_element = styleDoc.CreateElement(
+                            "right", OXMLDefinesExcel.NameSpace.worksheet);
+                        right_element.Attributes.Append(styleDoc.CreateAttribute("style"));
                         right_element.Attributes["style"].Value = style.right;
                         border_element.AppendChild(right_element);
 
                         //right要素の色設定があるなら
                         if (style.rightColorStyle != "")
                         {
-                            System.Xml.XmlNode color_element = hiddenDoc.CreateElement(
-                                "color", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
-                            color_element.Attributes.Append(hiddenDoc.CreateAttribute(style.rightColorStyle));
+                            System.Xml.XmlNode color_element = styleDoc.CreateElement(
+                                "color", OXMLDefinesExcel.NameSpace.worksheet);
+                            color_element.Attributes.Append(styleDoc.CreateAttribute(style.rightColorStyle));
                             color_element.Attributes[style.rightColorStyle].Value = style.rightColorValue;
                             right_element.AppendChild(color_element);
                         }
@@ -673,18 +670,18 @@ namespace OXMLControl.Excel
                     //スタイル設定がない時には無視する
                     if (style.top != "")
                     {
-                        System.Xml.XmlNode top_element = hiddenDoc.CreateElement(
-                            "top", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
-                        top_element.Attributes.Append(hiddenDoc.CreateAttribute("style"));
+                        System.Xml.XmlNode top_element = styleDoc.CreateElement(
+                            "top", OXMLDefinesExcel.NameSpace.worksheet);
+                        top_element.Attributes.Append(styleDoc.CreateAttribute("style"));
                         top_element.Attributes["style"].Value = style.top;
                         border_element.AppendChild(top_element);
 
                         //top要素の色設定があるなら
                         if (style.topColorStyle != "")
                         {
-                            System.Xml.XmlNode color_element = hiddenDoc.CreateElement(
-                                "color", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
-                            color_element.Attributes.Append(hiddenDoc.CreateAttribute(style.topColorStyle));
+                            System.Xml.XmlNode color_element = styleDoc.CreateElement(
+                                "color", OXMLDefinesExcel.NameSpace.worksheet);
+                            color_element.Attributes.Append(styleDoc.CreateAttribute(style.topColorStyle));
                             color_element.Attributes[style.topColorStyle].Value = style.topColorValue;
                             top_element.AppendChild(color_element);
                         }
@@ -694,18 +691,18 @@ namespace OXMLControl.Excel
                     //スタイル設定がない時には無視する
                     if (style.bottom != "")
                     {
-                        System.Xml.XmlNode bottom_element = hiddenDoc.CreateElement(
-                            "bottom", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
-                        bottom_element.Attributes.Append(hiddenDoc.CreateAttribute("style"));
+                        System.Xml.XmlNode bottom_element = styleDoc.CreateElement(
+                            "bottom", OXMLDefinesExcel.NameSpace.worksheet);
+                        bottom_element.Attributes.Append(styleDoc.CreateAttribute("style"));
                         bottom_element.Attributes["style"].Value = style.bottom;
                         border_element.AppendChild(bottom_element);
 
                         //bottom要素の色設定があるなら
                         if (style.bottomColorStyle != "")
                         {
-                            System.Xml.XmlNode color_element = hiddenDoc.CreateElement(
-                                "color", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
-                            color_element.Attributes.Append(hiddenDoc.CreateAttribute(style.bottomColorStyle));
+                            System.Xml.XmlNode color_element = styleDoc.CreateElement(
+                                "color", OXMLDefinesExcel.NameSpace.worksheet);
+                            color_element.Attributes.Append(styleDoc.CreateAttribute(style.bottomColorStyle));
                             color_element.Attributes[style.bottomColorStyle].Value = style.bottomColorValue;
                             bottom_element.AppendChild(color_element);
                         }
@@ -715,18 +712,18 @@ namespace OXMLControl.Excel
                     //スタイル設定がない時には無視する
                     if (style.diagonal != "")
                     {
-                        System.Xml.XmlNode diagonal_element = hiddenDoc.CreateElement(
-                            "diagonal", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
-                        diagonal_element.Attributes.Append(hiddenDoc.CreateAttribute("style"));
+                        System.Xml.XmlNode diagonal_element = styleDoc.CreateElement(
+                            "diagonal", OXMLDefinesExcel.NameSpace.worksheet);
+                        diagonal_element.Attributes.Append(styleDoc.CreateAttribute("style"));
                         diagonal_element.Attributes["style"].Value = style.diagonal;
                         border_element.AppendChild(diagonal_element);
 
                         //diagonal要素の色設定があるなら
                         if (style.diagonalColorStyle != "")
                         {
-                            System.Xml.XmlNode color_element = hiddenDoc.CreateElement(
-                                "color", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
-                            color_element.Attributes.Append(hiddenDoc.CreateAttribute(style.diagonalColorStyle));
+                            System.Xml.XmlNode color_element = styleDoc.CreateElement(
+                                "color", OXMLDefinesExcel.NameSpace.worksheet);
+                            color_element.Attributes.Append(styleDoc.CreateAttribute(style.diagonalColorStyle));
                             color_element.Attributes[style.diagonalColorStyle].Value = style.diagonalColorValue;
                             diagonal_element.AppendChild(color_element);
                         }
@@ -736,18 +733,18 @@ namespace OXMLControl.Excel
                     //スタイル設定がない時には無視する
                     if (style.vertical != "")
                     {
-                        System.Xml.XmlNode vertical_element = hiddenDoc.CreateElement(
-                            "vertical", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
-                        vertical_element.Attributes.Append(hiddenDoc.CreateAttribute("style"));
+                        System.Xml.XmlNode vertical_element = styleDoc.CreateElement(
+                            "vertical", OXMLDefinesExcel.NameSpace.worksheet);
+                        vertical_element.Attributes.Append(styleDoc.CreateAttribute("style"));
                         vertical_element.Attributes["style"].Value = style.vertical;
                         border_element.AppendChild(vertical_element);
 
                         //vertical要素の色設定があるなら
                         if (style.verticalColorStyle != "")
                         {
-                            System.Xml.XmlNode color_element = hiddenDoc.CreateElement(
-                                "color", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
-                            color_element.Attributes.Append(hiddenDoc.CreateAttribute(style.verticalColorStyle));
+                            System.Xml.XmlNode color_element = styleDoc.CreateElement(
+                                "color", OXMLDefinesExcel.NameSpace.worksheet);
+                            color_element.Attributes.Append(styleDoc.CreateAttribute(style.verticalColorStyle));
                             color_element.Attributes[style.verticalColorStyle].Value = style.verticalColorValue;
                             vertical_element.AppendChild(color_element);
                         }
@@ -757,18 +754,18 @@ namespace OXMLControl.Excel
                     //スタイル設定がない時には無視する
                     if (style.horizontal != "")
                     {
-                        System.Xml.XmlNode horizontal_element = hiddenDoc.CreateElement(
-                            "horizontal", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
-                        horizontal_element.Attributes.Append(hiddenDoc.CreateAttribute("style"));
+                        System.Xml.XmlNode horizontal_element = styleDoc.CreateElement(
+                            "horizontal", OXMLDefinesExcel.NameSpace.worksheet);
+                        horizontal_element.Attributes.Append(styleDoc.CreateAttribute("style"));
                         horizontal_element.Attributes["style"].Value = style.horizontal;
                         border_element.AppendChild(horizontal_element);
 
                         //horizontal要素の色設定があるなら
                         if (style.horizontalColorStyle != "")
                         {
-                            System.Xml.XmlNode color_element = hiddenDoc.CreateElement(
-                                "color", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
-                            color_element.Attributes.Append(hiddenDoc.CreateAttribute(style.horizontalColorStyle));
+                            System.Xml.XmlNode color_element = styleDoc.CreateElement(
+                                "color", OXMLDefinesExcel.NameSpace.worksheet);
+                            color_element.Attributes.Append(styleDoc.CreateAttribute(style.horizontalColorStyle));
                             color_element.Attributes[style.horizontalColorStyle].Value = style.horizontalColorValue;
                             horizontal_element.AppendChild(color_element);
                         }
@@ -791,15 +788,15 @@ namespace OXMLControl.Excel
                     {
                         //bordersにcount属性がないならば作る
                         int count = borders_element.ChildNodes.Count;
-                        borders_element.Attributes.Append(hiddenDoc.CreateAttribute("count"));
+                        borders_element.Attributes.Append(styleDoc.CreateAttribute("count"));
                         borders_element.Attributes["count"].Value = count.ToString();
                         //次回登録するIDであるならば新規で作成する
                         borderId = count - 1;
                     }
 
                     //Saveします
-                    Stream stream_c = stylePart.GetStream(FileMode.Create);
-                    hiddenDoc.Save(stream_c);
+                    Stream stream = stylePart.GetStream(FileMode.Create);
+                    styleDoc.Save(stream);
                 }
             }
             catch (Exception)
@@ -843,99 +840,99 @@ namespace OXMLControl.Excel
                     nsmgrWorkBook.AddNamespace("d",
                         workbookDocument.DocumentElement.NamespaceURI);//この行は、2回目以降不要
                     nsmgrWorkBook.AddNamespace("w",
-                        namespaceA.OXMLDefinesExcel.NameSpace.worksheet);//適宜追加
+                        OXMLDefinesExcel.NameSpace.worksheet);//適宜追加
 
                     WorkbookStylesPart stylePart = workbookPart.WorkbookStylesPart;
-                    System.Xml.XmlDocument hiddenDoc = new System.Xml.XmlDocument();
-                    hiddenDoc.XmlResolver = null;
-                    hiddenDoc.Load(stylePart.GetStream());
+                    System.Xml.XmlDocument styleDoc = new System.Xml.XmlDocument();
+                    styleDoc.XmlResolver = null;
+                    styleDoc.Load(stylePart.GetStream());
 
                     //最初の枠になる<cellXfs></cellXfs>要素を探します
-                    System.Xml.XmlNode xfs_element = hiddenDoc.SelectSingleNode(
+                    System.Xml.XmlNode xfs_element = styleDoc.SelectSingleNode(
                         "//w:cellXfs", nsmgrWorkBook);
                     //なかったならば作成します
                     if (xfs_element == null)
                     {
-                        xfs_element = hiddenDoc.CreateElement(
-                            "cellXfs", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
-                        xfs_element.Attributes.Append(hiddenDoc.CreateAttribute("count"));
+                        xfs_element = styleDoc.CreateElement(
+                            "cellXfs", OXMLDefinesExcel.NameSpace.worksheet);
+                        xfs_element.Attributes.Append(styleDoc.CreateAttribute("count"));
                         xfs_element.Attributes["count"].Value = "0";
                         //スキーマの順に、前に来る要素の後ろ(なければ先頭)に入れます
-                        hiddenDoc.DocumentElement.InsertAfter(xfs_element,
-                            hiddenDoc.SelectSingleNode("(//w:numFmts|//w:fonts|//w:fills|//w:borders|//w:cellStyleXfs)[last()]", nsmgrWorkBook));
+                        styleDoc.DocumentElement.InsertAfter(xfs_element,
+                            styleDoc.SelectSingleNode("(//w:numFmts|//w:fonts|//w:fills|//w:borders|//w:cellStyleXfs)[last()]", nsmgrWorkBook));
                     }
 
                     //1つの<xf></xf>要素を作ります
-                    System.Xml.XmlNode xf_element = hiddenDoc.CreateElement(
-                            "xf", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
+                    System.Xml.XmlNode xf_element = styleDoc.CreateElement(
+                            "xf", OXMLDefinesExcel.NameSpace.worksheet);
 
                     //ここの属性は必ず設定されていなくてはいけないものは無いので、設定のないものは無視する
                     //数値は0以上でない時は「なし＝未設定」とする
                     if (style.numFmtId >= 0)
                     {
-                        xf_element.Attributes.Append(hiddenDoc.CreateAttribute("numFmtId"));
+                        xf_element.Attributes.Append(styleDoc.CreateAttribute("numFmtId"));
                         xf_element.Attributes["numFmtId"].Value = style.numFmtId.ToString();
                     }
                     if (style.fontId >= 0)
                     {
-                        xf_element.Attributes.Append(hiddenDoc.CreateAttribute("fontId"));
+                        xf_element.Attributes.Append(styleDoc.CreateAttribute("fontId"));
                         xf_element.Attributes["fontId"].Value = style.fontId.ToString();
                     }
                     if (style.fillId >= 0)
                     {
-                        xf_element.Attributes.Append(hiddenDoc.CreateAttribute("fillId"));
+                        xf_element.Attributes.Append(styleDoc.CreateAttribute("fillId"));
                         xf_element.Attributes["fillId"].Value = style.fillId.ToString();
                     }
                     if (style.borderId >= 0)
                     {
-                        xf_element.Attributes.Append(hiddenDoc.CreateAttribute("borderId"));
+                        xf_element.Attributes.Append(styleDoc.CreateAttribute("borderId"));
                         xf_element.Attributes["borderId"].Value = style.borderId.ToString();
                     }
                     if (style.xfId >= 0)
                     {
-                        xf_element.Attributes.Append(hiddenDoc.CreateAttribute("xfId"));
+                        xf_element.Attributes.Append(styleDoc.CreateAttribute("xfId"));
                         xf_element.Attributes["xfId"].Value = style.xfId.ToString();
                     }
 
                     //以下はbool型の設定項目
                     if (style.quotePrefix)
                     {
-                        xf_element.Attributes.Append(hiddenDoc.CreateAttribute("quotePrefix"));
+                        xf_element.Attributes.Append(styleDoc.CreateAttribute("quotePrefix"));
                         xf_element.Attributes["quotePrefix"].Value = "1";
                     }
                     if (style.pivotButton)
                     {
-                        xf_element.Attributes.Append(hiddenDoc.CreateAttribute("pivotButton"));
+                        xf_element.Attributes.Append(styleDoc.CreateAttribute("pivotButton"));
                         xf_element.Attributes["pivotButton"].Value = "1";
                     }
                     if (style.applyNumberFormat)
                     {
-                        xf_element.Attributes.Append(hiddenDoc.CreateAttribute("applyNumberFormat"));
+                        xf_element.Attributes.Append(styleDoc.CreateAttribute("applyNumberFormat"));
                         xf_element.Attributes["applyNumberFormat"].Value = "1";
                     }
                     if (style.applyFont)
                     {
-                        xf_element.Attributes.Append(hiddenDoc.CreateAttribute("applyFont"));
+                        xf_element.Attributes.Append(styleDoc.CreateAttribute("applyFont"));
                         xf_element.Attributes["applyFont"].Value = "1";
                     }
                     if (style.applyFill)
                     {
-                        xf_element.Attributes.Append(hiddenDoc.CreateAttribute("applyFill"));
+                        xf_element.Attributes.Append(styleDoc.CreateAttribute("applyFill"));
                         xf_element.Attributes["applyFill"].Value = "1";
                     }
                     if (style.applyBorder)
                     {
-                        xf_element.Attributes.Append(hiddenDoc.CreateAttribute("applyBorder"));
+                        xf_element.Attributes.Append(styleDoc.CreateAttribute("applyBorder"));
                         xf_element.Attributes["applyBorder"].Value = "1";
                     }
                     if (style.applyAlignment)
                     {
-                        xf_element.Attributes.Append(hiddenDoc.CreateAttribute("applyAlignment"));
+                        xf_element.Attributes.Append(styleDoc.CreateAttribute("applyAlignment"));
                         xf_element.Attributes["applyAlignment"].Value = "1";
                     }
                     if (style.applyProtection)
                     {
-                        xf_element.Attributes.Append(hiddenDoc.CreateAttribute("applyProtection"));
+                        xf_element.Attributes.Append(styleDoc.CreateAttribute("applyProtection"));
                         xf_element.Attributes["applyProtection"].Value = "1";
                     }
 
@@ -943,9 +940,9 @@ namespace OXMLControl.Excel
                     //<alignment horizontal="center" vertical="center" wrapText="1"/>
                     if (style.alignmentStyle != "")
                     {
-                        System.Xml.XmlNode alignment_element = hiddenDoc.CreateElement(
-                            "alignment", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
-                        alignment_element.Attributes.Append(hiddenDoc.CreateAttribute(style.alignmentStyle));
+                        System.Xml.XmlNode alignment_element = styleDoc.CreateElement(
+                            "alignment", OXMLDefinesExcel.NameSpace.worksheet);
+                        alignment_element.Attributes.Append(styleDoc.CreateAttribute(style.alignmentStyle));
                         alignment_element.Attributes[style.alignmentStyle].Value = style.alignmentValue;
                         xf_element.AppendChild(alignment_element);
                     }
@@ -953,17 +950,17 @@ namespace OXMLControl.Excel
                     //protectionHidden,protectionLockedが設定されていれば<protection></protection>要素をつくる
                     if (style.protectionHidden || style.protectionLocked)
                     {
-                        System.Xml.XmlNode protection_element = hiddenDoc.CreateElement(
-                            "protection", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
+                        System.Xml.XmlNode protection_element = styleDoc.CreateElement(
+                            "protection", OXMLDefinesExcel.NameSpace.worksheet);
 
                         if (style.protectionHidden)
                         {
-                            protection_element.Attributes.Append(hiddenDoc.CreateAttribute("hidden"));
+                            protection_element.Attributes.Append(styleDoc.CreateAttribute("hidden"));
                             protection_element.Attributes["hidden"].Value = "1";
                         }
                         if (style.protectionLocked)
                         {
-                            protection_element.Attributes.Append(hiddenDoc.CreateAttribute("locked"));
+                            protection_element.Attributes.Append(styleDoc.CreateAttribute("locked"));
                             protection_element.Attributes["locked"].Value = "1";
                         }
 
@@ -988,15 +985,15 @@ namespace OXMLControl.Excel
                     {
                         //cellXfsにcount属性がないならば作る
                         int count = xfs_element.ChildNodes.Count;
-                        xfs_element.Attributes.Append(hiddenDoc.CreateAttribute("count"));
+                        xfs_element.Attributes.Append(styleDoc.CreateAttribute("count"));
                         xfs_element.Attributes["count"].Value = count.ToString();
                         //次回登録するIDであるならば新規で作成する
                         xfId = count - 1;
                     }
 
                     //Saveします
-                    Stream stream_c = stylePart.GetStream(FileMode.Create);
-                    hiddenDoc.Save(stream_c);
+                    Stream stream = stylePart.GetStream(FileMode.Create);
+                    styleDoc.Save(stream);
                 }
             }
             catch (Exception)
@@ -1050,42 +1047,42 @@ namespace OXMLControl.Excel
                     nsmgrWorkBook.AddNamespace("d",
                         workbookDocument.DocumentElement.NamespaceURI);//この行は、2回目以降不要
                     nsmgrWorkBook.AddNamespace("w",
-                        namespaceA.OXMLDefinesExcel.NameSpace.worksheet);//適宜追加
+                        OXMLDefinesExcel.NameSpace.worksheet);//適宜追加
 
                     WorkbookStylesPart stylePart = workbookPart.WorkbookStylesPart;
-                    System.Xml.XmlDocument hiddenDoc = new System.Xml.XmlDocument();
-                    hiddenDoc.XmlResolver = null;
-                    hiddenDoc.Load(stylePart.GetStream());
+                    System.Xml.XmlDocument styleDoc = new System.Xml.XmlDocument();
+                    styleDoc.XmlResolver = null;
+                    styleDoc.Load(stylePart.GetStream());
 
                     //最初の枠になる<fills></fills>要素を探します
-                    System.Xml.XmlNode fills_element = hiddenDoc.SelectSingleNode(
+                    System.Xml.XmlNode fills_element = styleDoc.SelectSingleNode(
                         "//w:fills", nsmgrWorkBook);
                     //なかったならば作成します
                     if (fills_element == null)
                     {
-                        fills_element = hiddenDoc.CreateElement(
-                            "fills", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
-                        fills_element.Attributes.Append(hiddenDoc.CreateAttribute("count"));
+                        fills_element = styleDoc.CreateElement(
+                            "fills", OXMLDefinesExcel.NameSpace.worksheet);
+                        fills_element.Attributes.Append(styleDoc.CreateAttribute("count"));
                         fills_element.Attributes["count"].Value = "0";
                         //スキーマの順に、前に来る要素の後ろ(なければ先頭)に入れます
-                        hiddenDoc.DocumentElement.InsertAfter(fills_element,
-                            hiddenDoc.SelectSingleNode("(//w:numFmts|//w:fonts)[last()]", nsmgrWorkBook));
+                        styleDoc.DocumentElement.InsertAfter(fills_element,
+                            styleDoc.SelectSingleNode("(//w:numFmts|//w:fonts)[last()]", nsmgrWorkBook));
                     }
 
                     //1つの<fill[ ]></fill>要素を作ります
-                    System.Xml.XmlNode fill_element = hiddenDoc.CreateElement(
-                        "fill", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
+                    System.Xml.XmlNode fill_element = styleDoc.CreateElement(
+                        "fill", OXMLDefinesExcel.NameSpace.worksheet);
                     
                     //エンティティ作っておく
-                    System.Xml.XmlNode patternFill_element = hiddenDoc.CreateElement(
-                            "patternFill", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
+                    System.Xml.XmlNode patternFill_element = styleDoc.CreateElement(
+                            "patternFill", OXMLDefinesExcel.NameSpace.worksheet);
 
                     //patternTypeが空白でないならば、<patternFill> <fgColor theme="9" tint="0.3999755851924192"/></patternFill>
                     //のようなエンティティを作る
                     if (style.patternType != "")
                     {
                         //patternTypeにsolidなど
-                        patternFill_element.Attributes.Append(hiddenDoc.CreateAttribute("patternType"));
+                        patternFill_element.Attributes.Append(styleDoc.CreateAttribute("patternType"));
                         patternFill_element.Attributes["patternType"].Value = style.patternType;
 
                         //スタイルが単一色なら<fgColor>要素を、それ以外なら<bgColor>要素を作って入れる
@@ -1093,9 +1090,9 @@ namespace OXMLControl.Excel
                         {
                             if (style.colorStyle != "")
                             {
-                                System.Xml.XmlNode fg_element = hiddenDoc.CreateElement(
-                                    "fgColor", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
-                                fg_element.Attributes.Append(hiddenDoc.CreateAttribute(style.colorStyle));
+                                System.Xml.XmlNode fg_element = styleDoc.CreateElement(
+                                    "fgColor", OXMLDefinesExcel.NameSpace.worksheet);
+                                fg_element.Attributes.Append(styleDoc.CreateAttribute(style.colorStyle));
                                 fg_element.Attributes[style.colorStyle].Value  = style.colorValue;
                                 patternFill_element.AppendChild(fg_element);
                             }
@@ -1109,9 +1106,9 @@ namespace OXMLControl.Excel
                         {
                             if (style.colorStyle != "")
                             {
-                                System.Xml.XmlNode bg_element = hiddenDoc.CreateElement(
-                                    "bgColor", namespaceA.OXMLDefinesExcel.NameSpace.worksheet);
-                                bg_element.Attributes.Append(hiddenDoc.CreateAttribute(style.colorStyle));
+                                System.Xml.XmlNode bg_element = styleDoc.CreateElement(
+                                    "bgColor", OXMLDefinesExcel.NameSpace.worksheet);
+                                bg_element.Attributes.Append(styleDoc.CreateAttribute(style.colorStyle));
                                 bg_element.Attributes[style.colorStyle].Value = style.colorValue;
                                 patternFill_element.AppendChild(bg_element);
                             }
@@ -1149,15 +1146,15 @@ namespace OXMLControl.Excel
                     {
                         //fillsにcount属性がないならば作る
                         int count = fills_element.ChildNodes.Count;
-                        fills_element.Attributes.Append(hiddenDoc.CreateAttribute("count"));
+                        fills_element.Attributes.Append(styleDoc.CreateAttribute("count"));
                         fills_element.Attributes["count"].Value = count.ToString();
                         //次回登録するIDであるならば新規で作成する
                         fillId = count - 1;
                     }
 
                     //Saveします
-                    Stream stream_c = stylePart.GetStream(FileMode.Create);
-                    hiddenDoc.Save(stream_c);
+                    Stream stream = stylePart.GetStream(FileMode.Create);
+                    styleDoc.Save(stream);
                 }
             }
             catch (Exception)
