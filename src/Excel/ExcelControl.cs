@@ -1,20 +1,10 @@
 using System;
 using System.Globalization;
-using System.Linq;
-using System.Text;
 using System.Collections;
 using System.Xml;
 using System.IO;
-using System.IO.Compression;
 using System.Text.RegularExpressions;
-using System.Windows;
-using System.Windows.Interop;
 using DocumentFormat.OpenXml.Packaging;
-using A = DocumentFormat.OpenXml.Drawing;
-using Xdr = DocumentFormat.OpenXml.Drawing.Spreadsheet;
-using XDefaults = OXMLControl.Excel.OXMLDefinesExcel;
-using System.Windows.Media;
-using OXMLControl.Excel;
 
 namespace OXMLControl.Excel {
     public class ExcelControl : OXMLControl {
@@ -63,16 +53,14 @@ namespace OXMLControl.Excel {
                     blankFile = Resource.blankXlsx;
                 }
 
-                byte[] blankContent = blankFile;
                 FileStream fs = new FileStream (myFileName, FileMode.Create, FileAccess.Write);
-                fs.Write (blankContent, 0, blankContent.Length);
+                fs.Write (blankFile, 0, blankFile.Length);
                 fs.Close ();
                 return true;
             }
 
             catch (Exception) {
-                System.Exception e = new Exception ("保存先が使用中か書き込み禁止のため、ファイルを作成することができませんでした");
-                throw e;
+                throw new Exception ("保存先が使用中か書き込み禁止のため、ファイルを作成することができませんでした");
             }
         }
 
@@ -87,7 +75,7 @@ namespace OXMLControl.Excel {
             Regex regexAddress = new Regex ("(?<col>\\D+)(?<row>\\d+)");
             string col1, col2;
             col1 = regexAddress.Match (cell1).Result ("${col}");
-            col2 = regexAddress.Match (cell2).Result ("${col}"); ;
+            col2 = regexAddress.Match (cell2).Result ("${col}");
 
             // 列名の長さが違う場合は長さの長い方が大きい
             if (col1.Length > col2.Length) {
@@ -138,7 +126,7 @@ namespace OXMLControl.Excel {
             // ﾜｰｸﾌﾞｯｸのﾊﾟｰﾄを読み込む
             using (SpreadsheetDocument doc = SpreadsheetDocument.Open (myFileName, true)) {
                 // WorkbookPart取得
-                WorkbookPart workbookPart = (WorkbookPart)doc.WorkbookPart;
+                WorkbookPart workbookPart = doc.WorkbookPart;
 
                 XmlDocument xmlDocWorkbook = new XmlDocument ();
                 xmlDocWorkbook.Load (workbookPart.GetStream ());
@@ -267,7 +255,7 @@ namespace OXMLControl.Excel {
         /// <returns>変換後セル番地、失敗したらnull</returns>
         public static string ConvertNumberToA1Formula (int num) {
             
-            // 3桁しか処理できない(usexcelなので16384ｾﾙまで、)
+            // 3桁しか処理できない(xlsxなので16384ｾﾙまで、)
             if (num > 16384) {
                 return null;
             }
@@ -284,7 +272,7 @@ namespace OXMLControl.Excel {
                 int second = (num - 1) % 26 + 97;
                 formula = ((char)first).ToString () + ((char)second).ToString ();
             }
-                // 3桁まで処理できる。(usexcelなので16384ｾﾙまで、)
+                // 3桁まで処理できる。(xlsxなので16384ｾﾙまで、)
             else {
                 int first = (num - 26 - 1) / (26 * 26) + 96;
                 int second = ((num - 26 - 1) / 26) % 26 + 97;
@@ -320,7 +308,7 @@ namespace OXMLControl.Excel {
                 int n2 = Convert.ToInt32 (a1_2) - 96;
                 num = (n1 * 26) + n2;
             }
-                //　aaa～zzz3桁まで処理できる。(usexcelなので16384ｾﾙまで、)
+                //　aaa～zzz3桁まで処理できる。(xlsxなので16384ｾﾙまで、)
             else if (a1.Length == 3) {
                 char a1_1 = a1 [0];
                 char a1_2 = a1 [1];
@@ -351,7 +339,7 @@ namespace OXMLControl.Excel {
             nsmgr2.AddNamespace ("w", OXMLDefinesExcel.NameSpace.worksheet);
 
             //sharedStringsを探す
-            XmlNode sharedStringNode = xmlSharedString.SelectSingleNode (string.Format ("//{0}:sst", "w"), nsmgr2);
+            XmlNode sharedStringNode = xmlSharedString.SelectSingleNode ("//w:sst", nsmgr2);
             if (sharedStringNode == null) {
                 // sharedStringsがなかったら作る
                 sharedStringNode = xmlSharedString.CreateElement ("sst", OXMLDefinesExcel.NameSpace.worksheet);
@@ -424,7 +412,7 @@ namespace OXMLControl.Excel {
                 // なかったら、count = 0 uniqueCount = 0の初期値を作る
                 int count = 0;
                 int uniqueCount = 0;
-                XmlNode sharedStringsNode = xmlSharedString.SelectSingleNode (string.Format (@"//w:sst"), nsmgr);
+                XmlNode sharedStringsNode = xmlSharedString.SelectSingleNode ("//w:sst", nsmgr);
                 if (sharedStringsNode == null) {
                     // 文字列一覧が無かったら作る
                     sharedStringsNode = xmlSharedString.CreateElement ("sst", OXMLDefinesExcel.NameSpace.worksheet);
@@ -651,8 +639,7 @@ namespace OXMLControl.Excel {
                                 //CからZの26文字に収まるx座標
                                 string formula = ConvertNumberToA1Formula (num) + rowNumber.ToString ();
 
-                                XmlNode c_Node = null;
-                                c_Node = xmlDocFile.CreateElement ("c", OXMLDefinesExcel.NameSpace.worksheet);
+                                XmlNode c_Node = xmlDocFile.CreateElement ("c", OXMLDefinesExcel.NameSpace.worksheet);
                                 c_Node.Attributes.Append (xmlDocFile.CreateAttribute ("r"));
                                 c_Node.Attributes ["r"].Value = formula;
                                 c_Node.Attributes.Append (xmlDocFile.CreateAttribute ("s"));
@@ -1234,7 +1221,6 @@ namespace OXMLControl.Excel {
                     // それぞれのｼｰﾄ名称ﾉｰﾄから、名称属性を取得する
                     foreach (XmlNode node in nodes)
                     {
-                        sheetName = String.Empty;
                         sheetName = node.Attributes["name"].Value;
 
                         resArray.Add(sheetName);
@@ -1268,13 +1254,13 @@ namespace OXMLControl.Excel {
                     NameTable ntSheetName = new NameTable();
                                 
                     XmlNamespaceManager xmlns = new XmlNamespaceManager(ntSheetName);
-                    xmlns.AddNamespace("d", @"http://schemas.openxmlformats.org/spreadsheetml/2006/main");
-                    xmlns.AddNamespace("s", @"http://schemas.openxmlformats.org/spreadsheetml/2006/main");
+                    xmlns.AddNamespace("d", OXMLDefinesExcel.NameSpace.worksheet);
+                    xmlns.AddNamespace("s", OXMLDefinesExcel.NameSpace.worksheet);
 
                     XmlNodeList sheetList;
                     if (sheetName == "")
                     {
-                        sheetList = workbookDoc.SelectNodes(String.Format(@"//d:sheet"), xmlns);
+                        sheetList = workbookDoc.SelectNodes("//d:sheet", xmlns);
                     }
                     else
                     {
@@ -1292,7 +1278,7 @@ namespace OXMLControl.Excel {
                                 XmlDocument workSheetDoc = new XmlDocument(ntSheetName);
                                 workSheetDoc.Load(spreadsheetDocument.WorkbookPart.GetPartById(sheetId).GetStream());
 
-                                XmlNodeList cellList = workSheetDoc.SelectNodes(String.Format(@"//d:sheetData/d:row/d:c"), xmlns);
+                                XmlNodeList cellList = workSheetDoc.SelectNodes("//d:sheetData/d:row/d:c", xmlns);
 
                                 foreach (XmlNode childNode in cellList)
                                 {
@@ -1318,7 +1304,6 @@ namespace OXMLControl.Excel {
                                             XmlDocument strDoc = new XmlDocument(ntSheetName);
                                             strDoc.Load(spreadsheetDocument.WorkbookPart.SharedStringTablePart.GetStream());
 
-                                            xmlns.AddNamespace("s", @"http://schemas.openxmlformats.org/spreadsheetml/2006/main");
                                             int n = Convert.ToInt32(cellValue.InnerText);
                                             String beforeStr = String.Format(@"//s:sst/s:si[{0}]", n + 1);
 
