@@ -4,7 +4,6 @@ using System.IO;
 using System.IO.Packaging;
 using System.Xml;
 using DocumentFormat.OpenXml.Packaging;
-using P = DocumentFormat.OpenXml.Presentation;
 
 namespace OXMLControl
 {
@@ -111,18 +110,16 @@ namespace OXMLControl
 				XmlNodeList _parentNodes = doc.GetElementsByTagName("w:p");
 				foreach (XmlNode _parentNode in _parentNodes)
 				{
-					XmlElement xmlNodeList = (XmlElement)_parentNode;
+					XmlElement paragraph = (XmlElement)_parentNode;
 
-					XmlNodeList _nodelist = xmlNodeList.GetElementsByTagName("w:pStyle");
+					XmlNodeList _nodelist = paragraph.GetElementsByTagName("w:pStyle");
 
 					if (_nodelist.Count > 0)
 					{
 						foreach (XmlNode _childnode in _nodelist)
 						{
 
-							XmlElement _ele = (XmlElement)_childnode;
-
-							if (_childnode.Attributes.GetNamedItem("w:val").Value.ToString() == "1")
+							if (_childnode.Attributes.GetNamedItem("w:val").Value == "1")
 							{
 								if (_parentNode.InnerText.Length > 0)
 								{
@@ -163,19 +160,17 @@ namespace OXMLControl
 				XmlNodeList _parentNodes = doc.GetElementsByTagName("w:p");
 				foreach (XmlNode _parentNode in _parentNodes)
 				{
-					XmlElement xmlNodeList = (XmlElement)_parentNode;
+					XmlElement paragraph = (XmlElement)_parentNode;
 
-					XmlNodeList _nodelist = xmlNodeList.GetElementsByTagName("w:pStyle");
+					XmlNodeList _nodelist = paragraph.GetElementsByTagName("w:pStyle");
 
 					// Heading1以外のスタイル(リストなど)の段落は本文として扱う
-					if (_nodelist.Count > 0 && _nodelist[0].Attributes.GetNamedItem("w:val").Value.ToString() == "1")
+					if (_nodelist.Count > 0 && _nodelist[0].Attributes.GetNamedItem("w:val").Value == "1")
 					{
 						foreach (XmlNode _childnode in _nodelist)
 						{
 
-							XmlElement _ele = (XmlElement)_childnode;
-
-							if (_childnode.Attributes.GetNamedItem("w:val").Value.ToString() == "1")
+							if (_childnode.Attributes.GetNamedItem("w:val").Value == "1")
 							{
 								if (_parentNode.InnerText.Length > 0)
 								{
@@ -231,18 +226,16 @@ namespace OXMLControl
 				XmlNodeList _parentNodes = doc.GetElementsByTagName("w:p");
 				foreach (XmlNode _parentNode in _parentNodes)
 				{
-					XmlElement xmlNodeList = (XmlElement)_parentNode;
+					XmlElement paragraph = (XmlElement)_parentNode;
 
-					XmlNodeList _nodelist = xmlNodeList.GetElementsByTagName("w:pStyle");
+					XmlNodeList _nodelist = paragraph.GetElementsByTagName("w:pStyle");
 
 					if (_nodelist.Count > 0)
 					{
 						foreach (XmlNode _childnode in _nodelist)
 						{
 
-							XmlElement _ele = (XmlElement)_childnode;
-
-							if (_childnode.Attributes.GetNamedItem("w:val").Value.ToString() == "1")
+							if (_childnode.Attributes.GetNamedItem("w:val").Value == "1")
 							{
 								if (_parentNode.InnerText.Length > 0)
 								{
@@ -320,9 +313,9 @@ namespace OXMLControl
 				XmlNodeList _parentNodes = doc.GetElementsByTagName("w:p");
 				foreach (XmlNode _parentNode in _parentNodes)
 				{
-					XmlElement xmlNodeList = (XmlElement)_parentNode;
+					XmlElement paragraph = (XmlElement)_parentNode;
 
-					XmlNodeList _nodelist = xmlNodeList.GetElementsByTagName("w:t");
+					XmlNodeList _nodelist = paragraph.GetElementsByTagName("w:t");
 					foreach (XmlNode _childnode in _nodelist)
 					{
 						docPart += _childnode.InnerText;

@@ -1,7 +1,3 @@
-using System.IO.Packaging;
-
-using DocumentFormat.OpenXml.Packaging;
-
 namespace OXMLControl.Excel
 {
     public struct ExcelCell

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using DocumentFormat.OpenXml.Packaging;
 using System.Xml;
 using static OXMLControl.Excel.OXMLDefinesExcel;
@@ -293,14 +292,14 @@ namespace OXMLControl.Excel
                         XmlNode graphicData;
                         graphicData = drawingXml.CreateElement("graphicData", NameSpace.drawing2);
                         graphicData.Attributes.Append(drawingXml.CreateAttribute("uri"));
-                        graphicData.Attributes["uri"].Value = @"http://schemas.openxmlformats.org/drawingml/2006/chart";
+                        graphicData.Attributes["uri"].Value = NameSpace.chart;
                         graphic.AppendChild(graphicData);
                         XmlNode chart;
                         chart = drawingXml.CreateElement("chart", NameSpace.chart);
                         chart.Attributes.Append(drawingXml.CreateAttribute("xmlns:c"));
-                        chart.Attributes["xmlns:c"].Value = @"http://schemas.openxmlformats.org/drawingml/2006/chart";
+                        chart.Attributes["xmlns:c"].Value = NameSpace.chart;
                         chart.Attributes.Append(drawingXml.CreateAttribute("xmlns:r"));
-                        chart.Attributes["xmlns:r"].Value = @"http://schemas.openxmlformats.org/officeDocument/2006/relationships";
+                        chart.Attributes["xmlns:r"].Value = NameSpace.relationships;
                         chart.Attributes.Append(drawingXml.CreateAttribute("r:id", NameSpace.relationships));
                         chart.Attributes["r:id"].Value = info[i].rid;
                         graphicData.AppendChild(chart);

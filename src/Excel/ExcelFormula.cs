@@ -57,7 +57,7 @@ namespace OXMLControl.Excel
         {
             double sum = ExcelFormula.SumF(data);
             int count = ExcelFormula.CountF(data);
-            double average = (double)sum / (double)count;
+            double average = sum / count;
             return average;
         }
 
@@ -182,7 +182,6 @@ namespace OXMLControl.Excel
         {
             double p = 0.0;
             double a = 0.0;
-            double PI = 4.0 * System.Math.Atan(1.0);
             double f = System.Math.Abs(t0) / System.Math.Sqrt(df);
             double g = 1.0 / (1.0 + (f * f));
             if (df % 2 == 0.0)
@@ -196,10 +195,10 @@ namespace OXMLControl.Excel
             }
             else
             {                     /* df が奇数の場合 */
-                p = 1.0 - (2.0 / PI * System.Math.Atan2(f, 1.0));
+                p = 1.0 - (2.0 / System.Math.PI * System.Math.Atan2(f, 1.0));
                 if (df >= 3.0)
                 {
-                    a = 2.0 / PI * f * g;
+                    a = 2.0 / System.Math.PI * f * g;
                     p -= a;
                     for (int i = 3; i <= df - 2.0; i += 2)
                     {
