@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Xml;
 
 using DocumentFormat.OpenXml.Packaging;
-using DocumentFormat.OpenXml.Drawing;
 namespace OXMLControl.PPT
 {
     public class PPTControl : OXMLControl
@@ -78,7 +77,6 @@ namespace OXMLControl.PPT
                 {
                     slides[int.Parse(d.Key.ToString())] = d.Value.ToString();
                 }
-                slideStr = "";
                 for (int i = 1; i <= (slides.Length - 1); i++)
                 {
                     rt.Add(slides[i]);
@@ -93,7 +91,7 @@ namespace OXMLControl.PPT
         }
 
         // Coreプロパティを取得する関数
-        public string GetCoreFilePropaties(string format)
+        public new string GetCoreFilePropaties(string format)
         {
             if (myPackage == null)
                 return "";
@@ -488,9 +486,9 @@ namespace OXMLControl.PPT
                             XmlDocument slideDoc = new XmlDocument();
                             slideDoc.XmlResolver = null;
                             slideDoc.Load(slidePart.GetStream());
-                            Stream relsStream = slidePart.GetStream(FileMode.Create);
-                            slideDoc.Save(relsStream);
-                            relsStream.Close();
+                            Stream slideStream = slidePart.GetStream(FileMode.Create);
+                            slideDoc.Save(slideStream);
+                            slideStream.Close();
                             xDoc.LoadXml(Resource.blankNotesSlide);
 
                             //最新のＳＤＫでは数値は自動で入らないので、手動入力する
@@ -619,11 +617,11 @@ namespace OXMLControl.PPT
                     string sndRid = slidePart.GetIdOfPart(sndPart);
 
                     Stream stream = sndPart.GetStream();
-                    using (Stream oStream = System.IO.File.Open(filename, FileMode.Open, FileAccess.Read))
+                    using (Stream soundStream = System.IO.File.Open(filename, FileMode.Open, FileAccess.Read))
                     {
                         byte[] buf = new byte[4096];
                         int n;
-                        while ((n = oStream.Read(buf, 0, 4096)) > 0)
+                        while ((n = soundStream.Read(buf, 0, 4096)) > 0)
                             stream.Write(buf, 0, n);
                     }
                     stream.Close();
@@ -634,8 +632,6 @@ namespace OXMLControl.PPT
                     stream = iPart.GetStream();
                     Resource.soundImage.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
                     stream.Close();
-
-                    string iPartName = System.IO.Path.GetFileName(iPart.Uri.ToString());
 
                     // PowerpointのシェイプIDを取得する
                     XmlNodeList nodeList = xDoc.SelectNodes(".//p:cNvPr", nsmgr);
@@ -659,9 +655,9 @@ namespace OXMLControl.PPT
                     }
  
                     // 追加するXmlノードを作成する
-                    XmlDocument xDoc2 = new XmlDocument();
-                    xDoc2.LoadXml(Resource.picNode);
-                    XmlNode pic = xDoc2.SelectSingleNode("/p:pic", nsmgr);
+                    XmlDocument picDoc = new XmlDocument();
+                    picDoc.LoadXml(Resource.picNode);
+                    XmlNode pic = picDoc.SelectSingleNode("/p:pic", nsmgr);
 
                     // IDの設定
                     XmlNode xId = pic.SelectSingleNode("/p:pic/p:nvPicPr/p:cNvPr", nsmgr);
@@ -683,9 +679,9 @@ namespace OXMLControl.PPT
                     xSpTree.AppendChild(xe);
 
                     // timing要素の作成：再生するのに必要な操作
-                    XmlDocument xDoc3 = new XmlDocument();
-                    xDoc3.LoadXml(Resource.timingNode);
-                    XmlNode timing = xDoc3.SelectSingleNode("/p:timing", nsmgr);
+                    XmlDocument timingDoc = new XmlDocument();
+                    timingDoc.LoadXml(Resource.timingNode);
+                    XmlNode timing = timingDoc.SelectSingleNode("/p:timing", nsmgr);
 
                     // １か所だけシェイプIDを更新すればいいので、raw情報を操作する
                     XmlNodeList idNodes = timing.SelectNodes(".//p:spTgt", nsmgr);
@@ -715,9 +711,9 @@ namespace OXMLControl.PPT
                     }
 
                     // XMLファイルにする
-                    Stream relsStream = slidePart.GetStream(FileMode.Create);
-                    xDoc.Save(relsStream);
-                    relsStream.Close();
+                    Stream slideStream = slidePart.GetStream(FileMode.Create);
+                    xDoc.Save(slideStream);
+                    slideStream.Close();
                     return true;
                 }
             }//foreach
