@@ -138,7 +138,7 @@ namespace OXMLControl.Excel {
                 nsmgr.AddNamespace ("w", OXMLDefinesExcel.NameSpace.worksheet);
                 nsmgr.AddNamespace ("r", OXMLDefinesExcel.NameSpace.relationships);
 
-                XmlNode oldSheetListNode = xmlDocWorkbook.SelectSingleNode ("//w:sheets", nsmgr) as XmlNode;
+                XmlNode oldSheetListNode = xmlDocWorkbook.SelectSingleNode ("//w:sheets", nsmgr);
                 if (oldSheetListNode == null) {
                     return false;
                 }
@@ -1069,7 +1069,7 @@ namespace OXMLControl.Excel {
                         //ｾﾙの一次ﾃﾞｰﾀを書き出す
                         XmlDocument xmlDocFile = new XmlDocument();
                         xmlDocFile.Load(worksheetPart.GetStream());
-                        XmlNode sheetDataNode = xmlDocFile.SelectSingleNode("//w:worksheet", nsmgr);
+                        XmlNode worksheetNode = xmlDocFile.SelectSingleNode("//w:worksheet", nsmgr);
                         if (workbookPart == null) {
                             return false;
                         }
@@ -1078,8 +1078,8 @@ namespace OXMLControl.Excel {
                         if (mergeCellsNode == null) {
                             mergeCellsNode = xmlDocFile.CreateElement("mergeCells", OXMLDefinesExcel.NameSpace.worksheet);
                             mergeCellsNode.Attributes.Append(xmlDocFile.CreateAttribute("count"));
-                            mergeCellsNode.Attributes["count"].Value = (0).ToString();
-                            sheetDataNode.InsertAfter(mergeCellsNode, xmlDocFile.SelectSingleNode("//w:sheetData", nsmgr));
+                            mergeCellsNode.Attributes["count"].Value = "0";
+                            worksheetNode.InsertAfter(mergeCellsNode, xmlDocFile.SelectSingleNode("//w:sheetData", nsmgr));
                         }
 
                         XmlNode mergeCellNode = xmlDocFile.CreateElement("mergeCell", OXMLDefinesExcel.NameSpace.worksheet);
@@ -1153,7 +1153,6 @@ namespace OXMLControl.Excel {
                             //ｾﾙの一次ﾃﾞｰﾀを書き出す
                             XmlDocument xmlDocFile = new XmlDocument();
                             xmlDocFile.Load(worksheetPart.GetStream());
-                            XmlNode sheetDataNode = xmlDocFile.SelectSingleNode("//w:worksheet", nsmgr);
                             if (workbookPart == null) {
                                 return false;
                             }
